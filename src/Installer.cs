@@ -35,6 +35,7 @@ namespace USB_link
             // About box later looks up by name.
             CultureInfo currCulture = Thread.CurrentThread.CurrentCulture;
             USB_link.Properties.Settings.Default.Languag = currCulture;
+            USB_link.Properties.Settings.Default.Save();
         }
 
         protected override void Dispose(bool disposing)

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.IO.Ports;
 using System.ComponentModel;
 using System.Resources;
-using ZedGraph;
 
 #endregion
 

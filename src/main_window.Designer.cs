@@ -31,7 +31,7 @@ namespace USB_link
         private System.Windows.Forms.OpenFileDialog Load_data;
         private System.Windows.Forms.ComboBox ValuesInLog;
         private System.Windows.Forms.Panel panel1;
-        private ZedGraph.ZedGraphControl Graph;
+        private LogGraphControl Graph;
         private System.Windows.Forms.ToolStripMenuItem legendColorToolStripMenuItem;
         private System.Windows.Forms.ContextMenuStrip MenuStripDataTable;
         private System.Windows.Forms.ToolStripMenuItem exportToCSVFileToolStripMenuItem;
@@ -96,7 +96,7 @@ namespace USB_link
             this.tabControl = new System.Windows.Forms.TabControl();
             this.tabPage1 = new System.Windows.Forms.TabPage();
             this.label_startDate = new System.Windows.Forms.Label();
-            this.Graph = new ZedGraph.ZedGraphControl();
+            this.Graph = new LogGraphControl();
             this.ValuesInLog = new System.Windows.Forms.ComboBox();
             this.tabPage2 = new System.Windows.Forms.TabPage();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
@@ -423,7 +423,7 @@ namespace USB_link
             // 
             this.exportToCSVFileToolStripMenuItem.Name = "exportToCSVFileToolStripMenuItem";
             resources.ApplyResources(this.exportToCSVFileToolStripMenuItem, "exportToCSVFileToolStripMenuItem");
-            this.exportToCSVFileToolStripMenuItem.Click += new System.EventHandler(this.exportTextToolStripMenuItem_Click);
+            this.exportToCSVFileToolStripMenuItem.Click += new System.EventHandler(this.toolStripMenuItem1_Click_1);
             // 
             // copyDataToClipboardToolStripMenuItem
             // 

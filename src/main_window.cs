@@ -344,7 +344,7 @@ namespace USB_link
                 // Each line of IDAlias.txt reads "IDn = name". Keys are upper-cased, and only the
                 // first entry for a key is kept. A read failure leaves the previous aliases in
                 // place.
-                string[] id = System.IO.File.ReadAllLines(Environment.ExpandEnvironmentVariables(@"%LOCALAPPDATA%\Oxyguard") + @"\IDAlias.txt");
+                string[] id = System.IO.File.ReadAllLines(Environment.ExpandEnvironmentVariables(@"%LOCALAPPDATA%\Pelrarex") + @"\IDAlias.txt");
                 IDAlias.Clear();
 
                 for (int i = 0; i < id.Length; i++)
@@ -466,7 +466,7 @@ namespace USB_link
             Graph.IsAutoScrollRange = true;
             Graph.IsShowPointValues = true;
 
-            Graph.PointValueEvent += new ZedGraphControl.PointValueHandler(this.MyPointValueHandler);
+            Graph.PointValueEvent += new ZedGraphControl.PointValueHandler(this.ToolTipPointValueHandler);
             Graph.ContextMenuBuilder += new ZedGraphControl.ContextMenuBuilderEventHandler(this.MyContextMenuBuilder);
             Graph.ZoomEvent += new ZedGraphControl.ZoomEventHandler(this.MyZoomEvent);
 
@@ -1437,7 +1437,7 @@ namespace USB_link
 
 
             // Writes the last group, which the loop never flushes because no later ID follows it.
-            if (last_transfer_stop != transfer_start)
+            if (ID != "")
             {
                 s += GetLogDataAsTextToExportColGroup(transfer_start, transfer_stop);
             }
@@ -1682,6 +1682,13 @@ namespace USB_link
             #endregion
 
             return myPane;
+        }
+
+        // The point tooltip: the curve's name, the reading's date and time, and the plotted value.
+        private string ToolTipPointValueHandler(ZedGraphControl control, GraphPane pane, CurveItem curve, int iPt)
+        {
+            PointPair pt = curve[iPt];
+            return curve.Label.Text + "\n" + XDate.XLDateToDateTime(pt.X).ToString() + "\n" + pt.Y.ToString();
         }
 
         List<LineItem> FindLine(string label)
@@ -2323,6 +2330,18 @@ namespace USB_link
             }
          }
 
+
+        // Checks or unchecks the ID's item in the graph's ID list, selected as a click would, so
+        // the graph follows the per-ID box on the table tab.
+        private void UpdateTableCheckedListBoxIDviewBoxFromTableCheckBox(string id, bool updateCheckbox)
+        {
+            int index = IDViewList.Items.IndexOf(id);
+            if (index >= 0)
+            {
+                IDViewList.SelectedIndex = index;
+                IDViewList.SetItemChecked(index, updateCheckbox);
+            }
+        }
 
         private void IDViewList_SelectedValueChanged(object sender, EventArgs e)
         {

@@ -213,7 +213,14 @@ namespace old_USB_link
             Polaris_ComPort = new SerialPort(ComPort, 9600, Parity.Odd, 8, StopBits.Two);
             Polaris_ComPort.NewLine = "~";
             // A byte with a parity error is delivered as 0xFF instead of the value received.
-            Polaris_ComPort.ParityReplace = 0xff;
+            // Mono's SerialPort has no ParityReplace; there the driver's byte is delivered.
+            try
+            {
+                Polaris_ComPort.ParityReplace = 0xff;
+            }
+            catch (NotImplementedException)
+            {
+            }
         }
         private void SetupBackgroundWorker()
         {
