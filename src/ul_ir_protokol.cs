@@ -303,7 +303,12 @@ namespace USB_link
 			}
 			try
 			{
-				writer.RunWorkerAsync(writer_pack);
+				// The writer stays busy for 30 ms after each ack; the abort must reach the unit
+				// all the same, or it goes on sending.
+				if (writer.IsBusy)
+					usb_link.Write(send, 0, 4);
+				else
+					writer.RunWorkerAsync(writer_pack);
 			}
 			catch (Exception e)
 			{
@@ -420,11 +425,13 @@ namespace USB_link
 				try
 				{
 					// ReadByte honours the port's ReadTimeout (1000 ms in get_log); a timeout ends
-					// this pass with the partial pack as result.
+					// this pass with the partial pack, marked timed out, as result: the unit has
+					// stopped sending, so the completion handler ends the read loop.
 					datapack.data[datapack.rx_index] = (byte)datapack.port.ReadByte();
 				}
 				catch (System.TimeoutException)
 				{
+					datapack.timedOut = true;
 					e.Result = datapack;
 					Debug.WriteLine("reader Timeout");
 					return;

@@ -8,12 +8,13 @@ using System;
 using System.Net;
 using System.Diagnostics;
 using System.Net.Mail;
+using USB_link.Properties;
 
 namespace USB_link.ErrorService
 {
     /// <summary>
-    /// Sends error reports by SMTP with STARTTLS on port 587; receiving is not supported and always
-    /// returns false.
+    /// Sends error reports by SMTP with STARTTLS on port 587 of the SmtpHost setting; receiving is not
+    /// supported and always returns false.
     /// </summary>
     public class EmailService : IMessageService
     {
@@ -48,7 +49,7 @@ namespace USB_link.ErrorService
 
 
                     //Setup client
-                    SmtpClient client = new SmtpClient("smtp.gmail.com", 587);
+                    SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587);
                     client.Credentials = new NetworkCredential("reports@examplecorp.example", "PASSWORD_PLACEHOLDER");
                     client.EnableSsl = true;
                     //Send Message
@@ -80,7 +81,7 @@ namespace USB_link.ErrorService
                 mailMsm.IsBodyHtml = true;
 
                 //Setup client
-                SmtpClient client = new SmtpClient("smtp.gmail.com", 587);
+                SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587);
                 client.Credentials = new NetworkCredential(sender, senderPassword);
                 client.EnableSsl = true;
                 //Send Message
@@ -106,7 +107,7 @@ namespace USB_link.ErrorService
 
 
                 //Setup client
-                SmtpClient client = new SmtpClient("smtp.gmail.com", 587);
+                SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587);
                 client.Credentials = new NetworkCredential("reports@examplecorp.example", "PASSWORD_PLACEHOLDER");
                 client.EnableSsl = true;
                 //Send Message

@@ -76,8 +76,9 @@ namespace old_USB_link
                 cradle = new Polaris_Cradle(port);
                 cradle.Polaris_Cradle_ReceiveEvent += new Polaris_Cradle.Polaris_Cradle_ReceiveHandler(cradle_ReceiveEvent);
                 cradle.Polaris_Cradle_TimeOutEvent += new Polaris_Cradle.Polaris_Cradle_TimeoutHandler(cradle_TimeOutEvent);
-                cradle.Start_Communcation();
+                // The time-out is set before the reader starts, so its first read cannot block for good.
                 cradle.EnableTimeOut(2000);
+                cradle.Start_Communcation();
                 cradle.SendLineStrength();
             }
             catch (Exception ex)

@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using USB_link.Properties;
+using Xunit;
+
+namespace USB_link.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void FirstStartOpensSettingsThenTheLabelledMainWindow()
+        {
+            Ui.Run(() =>
+            {
+                Ui.FreshSettings();
+                Settings.Default.HasbeenSetUp = false;
+                bool settingsShown = false;
+                using (Ui.OnDialogs(form => form is Setup && (settingsShown = true) && Close(form)))
+                {
+                    main_window window = Ui.Start();
+                    Assert.True(settingsShown);
+                    Assert.True(Settings.Default.HasbeenSetUp);
+
+                    MenuStrip menu = Ui.Get<MenuStrip>(window, "menuStrip");
+                    Assert.Equal(new[] { "File", "Option", "Help" }, menu.Items.Cast<ToolStripItem>().Where(i => i.Visible).Select(i => i.Text));
+                    foreach (string name in new[] { "bt_Receive_log", "buttonClearLog", "IDViewList", "tabControl", "status_bar" })
+                    {
+                        Control control = Ui.Get<Control>(window, name);
+                        Assert.True(control.Visible, name);
+                        Assert.True(window.ClientRectangle.Contains(control.Bounds), name + " lies outside the window");
+                    }
+                    Assert.Equal("Receive log", Ui.Get<Button>(window, "bt_Receive_log").Text);
+                    Assert.Equal("USB link: NOT** connected", Ui.Get<ToolStripStatusLabel>(window, "StatusBar").Text);
+                    window.Close();
+                }
+            });
+        }
+
+        private static bool Close(Form form)
+        {
+            Ui.Click(form, "Close");
+            return true;
+        }
+
+        [Fact]
+        public void SettingsUpdateStoresPortSeparatorAndAliasLines()
+        {
+            Ui.Run(() =>
+            {
+                Ui.FreshSettings();
+                Setup setup = new Setup();
+                setup.Show();
+                Ui.Get<ComboBox>(setup, "ComportSelect").Text = "/dev/ttyUSB7";
+                Ui.Get<ComboBox>(setup, "SparationCharComboBox").SelectedItem = ",";
+                Ui.Get<RichTextBox>(setup, "IDAliasBox").Text = "ID1 = Pond\nID3 = Tank 3";
+                Ui.Click(setup, "Update");
+
+                Assert.True(setup.ReturnOnClose);
+                Assert.Equal("/dev/ttyUSB7", Settings.Default.comPort);
+                Assert.Equal(",", Settings.Default.CSVExportChar);
+                Assert.Equal(new[] { "ID1 = Pond", "ID3 = Tank 3" }, File.ReadAllLines(Ui.AliasFile));
+            });
+        }
+
+        [Fact]
+        public void AboutShowsTitleAndDescriptionOfTheStoredLanguage()
+        {
+            Ui.Run(() =>
+            {
+                Ui.FreshSettings();
+                Settings.Default.Languag = new System.Globalization.CultureInfo("da-DK");
+                using (About about = new About())
+                {
+                    Assert.Equal("Om Pelrarex International A / S", about.Text);
+                    Assert.StartsWith("Besøg vores hjemmeside", Ui.Get<TextBox>(about, "textBoxDescription").Text);
+                }
+            });
+        }
+    }
+}
