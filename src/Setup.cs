@@ -77,9 +77,10 @@ namespace USB_link
             // Set after DataSource so the saved port is selected when it is in the list.
             ComportSelect.Text = Properties.Settings.Default.comPort;
 
-            // The tab choice is kept as the literal text "[Tab]", not a tab character.
+            // The tab choice is kept as the literal text "[TAB]", not a tab character; the exports
+            // read it as a tab.
             String[] seperator = new String[3];
-            seperator[0]="[Tab]";
+            seperator[0]="[TAB]";
             seperator[1]=";";
             seperator[2]=",";
             SparationCharComboBox.DataSource = seperator;

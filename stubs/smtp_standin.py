@@ -4,7 +4,7 @@
   /usr/bin/python3 stubs/smtp_standin.py [--host localhost] [--port 587] [--dir /tmp/usb_link_smtp]
 
 It makes a self-signed certificate for HOST (the SmtpHost setting) in DIR once, has Mono trust it
-(cert-sync --user), then serves SMTP on HOST:PORT with STARTTLS required before AUTH and mail. Every
+(cert-sync --user; each certificate's subject is its own, so none takes another's place there), then serves SMTP on HOST:PORT with STARTTLS required before AUTH and mail. Every
 message it receives is written to DIR/mail/NNN.eml and its subject printed.
 """
 import argparse
@@ -44,7 +44,7 @@ def certificate(folder, host):
     cert, key = os.path.join(folder, "cert.pem"), os.path.join(folder, "key.pem")
     if not os.path.exists(cert):
         subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "365",
-                        "-keyout", key, "-out", cert, "-subj", "/CN=" + host,
+                        "-keyout", key, "-out", cert, "-subj", "/O=SMTP stand-in %d/CN=%s" % (time.time_ns(), host),
                         "-addext", "subjectAltName=DNS:" + host],
                        check=True, stdout=subprocess.DEVNULL, stderr=subprocess.DEVNULL)
         subprocess.run(["cert-sync", "--user", "--quiet", cert], check=True)

@@ -33,6 +33,7 @@ namespace USB_link.Tests
             Thread thread = new Thread(() =>
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
                 foreach (Action action in work.GetConsumingEnumerable()) action();
             });
             thread.IsBackground = true;
@@ -142,17 +143,19 @@ namespace USB_link.Tests
 
         /// <summary>
         /// Hands every open dialog to answer while the returned timer runs, as a person at the
-        /// screen would; answer returns true once it has dealt with that dialog.
+        /// screen would; answer returns true once it has dealt with that dialog. It runs after the
+        /// timer's tick, so a dialog that the answer opens is answered too.
         /// </summary>
         public static IDisposable OnDialogs(Func<Form, bool> answer)
         {
-            HashSet<Form> done = new HashSet<Form>();
+            HashSet<Form> taken = new HashSet<Form>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
             timer.Tick += (sender, e) =>
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    if (form.Visible && form.Modal && !done.Contains(form) && answer(form)) done.Add(form);
+                    if (form.Visible && form.Modal && taken.Add(form))
+                        form.BeginInvoke(new Action(() => { if (!answer(form)) taken.Remove(form); }));
             };
             timer.Start();
             return timer;

@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds and runs the tests under Xvfb, with the environment that the program's paths and the serial
 # link stand-in need; settings, alias and log files go to a fresh temporary folder.
-set -eu
+set -euo pipefail
 cd "$(dirname "$0")/.."
 [ -f stubs/libptyfix.so ] || gcc -shared -fPIC -o stubs/libptyfix.so stubs/ptyfix.c -ldl
 dotnet build tests/USB_link.Tests.csproj
