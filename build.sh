@@ -4,7 +4,7 @@ set -eu
 cd "$(dirname "$0")"
 if [ "$(id -u)" = 0 ]; then
     apt-get update
-    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete libgdiplus xvfb socat gcc python3 python3-aiosmtpd openssl
+    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete libgdiplus xvfb xauth socat gcc python3 python3-aiosmtpd openssl
 fi
 gcc -shared -fPIC -o stubs/libptyfix.so stubs/ptyfix.c -ldl
 dotnet build src/USB_link.csproj

@@ -51,7 +51,35 @@ namespace USB_link.Tests
                 Assert.Equal(new[] { 96.5, 95.0 }, Ys(Curve(window, "ID1")));
                 Ui.Get<ComboBox>(window, "ValuesInLog").SelectedIndex = 1;
                 Assert.Equal(new[] { 14.25, 14.5 }, Ys(Curve(window, "ID1")));
-                Assert.Equal("Temperature", Ui.Get<ZedGraphControl>(window, "Graph").GraphPane.YAxis.Title.Text);
+                ZedGraphControl graph = Ui.Get<ZedGraphControl>(window, "Graph");
+                Assert.Equal("Temperature", graph.GraphPane.YAxis.Title.Text);
+                ZedGraphControl.PointValueHandler tooltip = (ZedGraphControl.PointValueHandler)typeof(ZedGraphControl)
+                    .GetField("PointValueEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(graph);
+                Assert.Equal("ID1\n05/04/2026 08:10:00\n14.5", tooltip(graph, graph.GraphPane, Curve(window, "ID1"), 1));
+                window.Close();
+            });
+        }
+
+        [Fact]
+        public void AWheelZoomRecomputesTheStartDateOncePerGesture()
+        {
+            Ui.Run(() =>
+            {
+                main_window window = Filled();
+                ZedGraphControl graph = Ui.Get<ZedGraphControl>(window, "Graph");
+                System.Windows.Forms.Label start = Ui.Get<System.Windows.Forms.Label>(window, "label_startDate");
+                System.Drawing.RectangleF chart = graph.GraphPane.Chart.Rect;
+                double before = graph.GraphPane.XAxis.Scale.Min;
+
+                Ui.Call(graph, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, (int)(chart.Left + chart.Width / 2), (int)(chart.Top + chart.Height / 2), 120));
+                double zoomed = graph.GraphPane.XAxis.Scale.Min;
+                Assert.NotEqual(before, zoomed);
+                Assert.Equal(DateTime.FromOADate(zoomed).ToString(), start.Text);
+
+                // The next move belongs to no gesture: the zoom flag was read, so nothing is recomputed.
+                graph.GraphPane.XAxis.Scale.Min = zoomed - 1;
+                Ui.Call(graph, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
+                Assert.Equal(DateTime.FromOADate(zoomed).ToString(), start.Text);
                 window.Close();
             });
         }

@@ -101,7 +101,9 @@ namespace USB_link.Tests
                     Assert.Equal("Receive log", receive.Text);
                     Assert.False(bar.Visible);
                     Assert.True(Ui.WaitFor(() => link.UnitLog.Contains("transfer stopped"), 5000), link.UnitLog);
-                    Ui.Pump(1500);
+                    // With the unit silent, the reader's time-out ends its read loop.
+                    ul_ir_protokol protocol = Ui.Get<ul_ir_protokol>(window, "usb_link_mgm");
+                    Assert.True(Ui.WaitFor(() => !protocol.get_reader_busy_flag, 3000), "the reader goes on reading");
                     Assert.Empty(window.Log);
                     window.Close();
                 });
