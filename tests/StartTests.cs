@@ -65,6 +65,25 @@ namespace USB_link.Tests
         }
 
         [Fact]
+        public void SettingsStillAtTheirDefaultsAreSavedWithTheirValues()
+        {
+            Ui.Run(() =>
+            {
+                Settings.Default.Save();
+                string file = Directory.GetFiles(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "user.config", SearchOption.AllDirectories).Single();
+                File.Delete(file);
+                Settings.Default.Reload();              // nothing stored yet, as at a first start
+                Assert.Equal("Auto", Settings.Default.comPort);
+                Settings.Default.Save();                // as closing the main window does
+
+                string saved = File.ReadAllText(file);
+                Assert.Contains("<setting name=\"comPort\" serializeAs=\"String\">\n    <value>Auto</value>", saved.Replace("\r\n", "\n"));
+                Assert.Contains("<value>;</value>", saved);
+                Assert.Contains("<value>en-GB</value>", saved);
+            });
+        }
+
+        [Fact]
         public void AboutShowsTitleAndDescriptionOfTheStoredLanguage()
         {
             Ui.Run(() =>

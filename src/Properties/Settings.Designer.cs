@@ -10,6 +10,7 @@ namespace USB_link.Properties
 
         public Settings()
         {
+            this.SettingsSaving += this.SettingsSavingEventHandler;
         }
         private void SettingChangingEventHandler(object sender, global::System.Configuration.SettingChangingEventArgs e)
         {
@@ -17,6 +18,13 @@ namespace USB_link.Properties
         
         private void SettingsSavingEventHandler(object sender, global::System.ComponentModel.CancelEventArgs e)
         {
+            // Mono saves a user setting that is still at its default value as an empty value, which
+            // reads back as "" at the next start; set to itself, each one is saved as it is.
+            foreach (global::System.Configuration.SettingsProperty property in this.Properties)
+            {
+                if (property.Attributes[typeof(global::System.Configuration.UserScopedSettingAttribute)] != null)
+                    this[property.Name] = this[property.Name];
+            }
         }
         
         public static Settings Default
