@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using USB_link.BusinessLogicLayer;
 using USB_link.Properties;
 using Xunit;
@@ -66,8 +65,8 @@ namespace USB_link.Tests
         [Fact]
         public void TheUsbPortBoxShowsBothPortsAndTheCompareFollowsItsRules()
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Enum\USB\VID_10C4&PID_8506\0001\Device Parameters"))
-                key.SetValue("PortName", "COM4");
+            object portName = Link.PortName;
+            Link.PortName = "COM4";
             Ui.Run(() =>
             {
                 Ui.FreshSettings("com4");
@@ -79,6 +78,7 @@ namespace USB_link.Tests
                 Settings.Default.comPort = "Auto";
                 Assert.True(UsbPortHandling.CompareCompAndSettingPortNummer());
             });
+            Link.PortName = portName;
         }
     }
 }

@@ -231,6 +231,29 @@ namespace USB_link.Tests
         public string ProgramPort { get { return Path.Combine(Dir, "ttyProgram"); } }
         public string UnitLog { get { return File.Exists(Path.Combine(Dir, "unit.log")) ? File.ReadAllText(Path.Combine(Dir, "unit.log")) : ""; } }
 
+        private const string UsbKey = @"SYSTEM\CurrentControlSet\Enum\USB\VID_10C4&PID_8506\0001\Device Parameters";
+        private readonly object portNameBefore = PortName;
+
+        /// <summary>
+        /// The PortName that "Auto" reads; a link puts back the one it found when it is disposed.
+        /// </summary>
+        public static object PortName
+        {
+            get
+            {
+                using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(UsbKey))
+                    return key == null ? null : key.GetValue("PortName");
+            }
+            set
+            {
+                using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(UsbKey))
+                {
+                    if (value == null) key.DeleteValue("PortName", false);
+                    else key.SetValue("PortName", value);
+                }
+            }
+        }
+
         public Link(string mode, string readings, params string[] options)
         {
             Directory.CreateDirectory(Dir);
@@ -267,6 +290,7 @@ namespace USB_link.Tests
         public void Dispose()
         {
             Script("stop");
+            PortName = portNameBefore;
         }
     }
 }
