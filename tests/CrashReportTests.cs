@@ -78,7 +78,7 @@ namespace USB_link.Tests
             {
                 try
                 {
-                    using (Ui.OnDialogs(form => (caption = form.Text) != null && Answer(form, "No")))
+                    using (Ui.OnDialogs(form => (caption = form.Text) != null && Ui.Click(form, "No")))
                         Program.Application_ThreadException(null, new ThreadExceptionEventArgs(Thrown()));
                 }
                 catch (Exception e) { failure = e; }
@@ -91,12 +91,6 @@ namespace USB_link.Tests
             Assert.Equal("Application Error", caption);
             string[] log = File.ReadAllLines(logFile);
             Assert.Equal(new[] { "Unhandled Thread Exception", "Input string was not in a correct format." }, log.Skip(2).Take(2));
-        }
-
-        private static bool Answer(Form box, string button)
-        {
-            Ui.Click(box, button);
-            return true;
         }
     }
 }

@@ -40,8 +40,7 @@ namespace USB_link.Tests
         // The file dialog opens the file; the notice that Load data shows first is acknowledged.
         private static bool Answer(Form form)
         {
-            Ui.Click(form, Ui.All(form).OfType<Button>().Any(b => b.Text == "Open") ? "Open" : "OK");
-            return true;
+            return Ui.Click(form, Ui.All(form).OfType<Button>().Any(b => b.Text == "Open") ? "Open" : "OK");
         }
 
         [Fact]

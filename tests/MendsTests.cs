@@ -27,15 +27,9 @@ namespace USB_link.Tests
             if (File.Exists(file)) File.Delete(file);
             Ui.Get<SaveFileDialog>(window, "export_txt_data").FileName = file;
             Ui.Get<SaveFileDialog>(window, "export_csv_data").FileName = file;
-            using (Ui.OnDialogs(form => Save(form)))
+            using (Ui.OnDialogs(form => Ui.Click(form, "Save")))
                 Ui.Get<ToolStripMenuItem>(window, item).PerformClick();
             return File.ReadAllText(file);
-        }
-
-        private static bool Save(Form dialog)
-        {
-            Ui.Click(dialog, "Save");
-            return true;
         }
 
         [Fact]
@@ -62,8 +56,7 @@ namespace USB_link.Tests
         private static bool Alias(Setup setup, string lines)
         {
             Ui.Get<RichTextBox>(setup, "IDAliasBox").Text = lines;
-            Ui.Click(setup, "Update");
-            return true;
+            return Ui.Click(setup, "Update");
         }
 
         [Fact]

@@ -60,7 +60,7 @@ namespace USB_link.Tests
                     Ui.FreshSettings(link.ProgramPort);
                     TransfereDialog dialog = new TransfereDialog(false);
                     Assert.Equal("", dialog.ErrorMsg);
-                    using (Ui.OnDialogs(form => Ui.Get<ProgressBar>(form, "progressBar").Value > 60 && Cancel(form)))
+                    using (Ui.OnDialogs(form => Ui.Get<ProgressBar>(form, "progressBar").Value > 60 && Ui.Click(form, "Cancel")))
                         dialog.ShowDialog();
 
                     Assert.Equal(dialog.msg[5], dialog.ErrorMsg);
@@ -80,12 +80,6 @@ namespace USB_link.Tests
             }
         }
 
-        private static bool Cancel(Form form)
-        {
-            Ui.Click(form, "Cancel");
-            return true;
-        }
-
         [Fact]
         public void CancelBeforeAnyDataIsNoFailureButLeavesTheLogEmpty()
         {
@@ -95,7 +89,7 @@ namespace USB_link.Tests
                 {
                     Ui.FreshSettings(link.ProgramPort);
                     main_window window = Ui.Start();
-                    using (Ui.OnDialogs(form => form is TransfereDialog && Cancel(form)))
+                    using (Ui.OnDialogs(form => form is TransfereDialog && Ui.Click(form, "Cancel")))
                         Ui.Get<Button>(window, "bt_Receive_log").PerformClick();
 
                     Assert.Equal("Log transfere failed: Transfer cancelled.", Status(window).Text);

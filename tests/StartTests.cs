@@ -17,7 +17,7 @@ namespace USB_link.Tests
                 Ui.FreshSettings();
                 Settings.Default.HasbeenSetUp = false;
                 bool settingsShown = false;
-                using (Ui.OnDialogs(form => form is Setup && (settingsShown = true) && Close(form)))
+                using (Ui.OnDialogs(form => form is Setup && (settingsShown = true) && Ui.Click(form, "Close")))
                 {
                     main_window window = Ui.Start();
                     Assert.True(settingsShown);
@@ -36,12 +36,6 @@ namespace USB_link.Tests
                     window.Close();
                 }
             });
-        }
-
-        private static bool Close(Form form)
-        {
-            Ui.Click(form, "Close");
-            return true;
         }
 
         [Fact]

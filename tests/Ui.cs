@@ -161,10 +161,14 @@ namespace USB_link.Tests
             return timer;
         }
 
-        public static void Click(Control parent, string text)
+        /// <summary>
+        /// Clicks the button with that text; true, so that a dialog's answer can end with it.
+        /// </summary>
+        public static bool Click(Control parent, string text)
         {
             Button button = All(parent).OfType<Button>().First(b => b.Text == text);
             button.PerformClick();
+            return true;
         }
 
         public static IEnumerable<Control> All(Control parent)
