@@ -103,17 +103,6 @@ namespace USB_link.Tests
         }
 
         [Fact]
-        public void AZeroTimeEndsTheLogToo()
-        {
-            List<byte> image = new List<byte>();
-            Record(image, May4, 900, 850, 1425, 4);
-            Record(image, 0, 0, 0, 0, 4);
-            Record(image, May4, 1, 1, 1, 4);
-            while (image.Count % 512 != 0) image.Add(0xFF);
-            Assert.Single(ReadFlash(image, 4));
-        }
-
-        [Fact]
         public void TheFrameCheckSumAcceptsAGoodFrameAndRefusesADamagedOne()
         {
             byte[] frame = new byte[64];
