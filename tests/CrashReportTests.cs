@@ -71,23 +71,16 @@ namespace USB_link.Tests
             typeof(Program).GetField("sporgpakke", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .SetValue(null, new SprogPakke.ProgramSprogPakke());
             string caption = null;
-            Exception failure = null;
 
-            // Application.Exit at the end of the handler quits the message loop of its own thread.
-            Thread thread = new Thread(() =>
+            Ui.Run(() =>
             {
-                try
-                {
-                    using (Ui.OnDialogs(form => (caption = form.Text) != null && Ui.Click(form, "No")))
-                        Program.Application_ThreadException(null, new ThreadExceptionEventArgs(Thrown()));
-                }
-                catch (Exception e) { failure = e; }
+                using (Ui.OnDialogs(form => (caption = form.Text) != null && Ui.Click(form, "No")))
+                    Program.Application_ThreadException(null, new ThreadExceptionEventArgs(Thrown()));
+                // Application.Exit at the end of the handler posts a quit message; it is taken here,
+                // so that it ends no later test's dialog.
+                Ui.Pump(300);
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(30000), "the handler did not return");
 
-            Assert.Null(failure);
             Assert.Equal("Application Error", caption);
             string[] log = File.ReadAllLines(logFile);
             Assert.Equal(new[] { "Unhandled Thread Exception", "Input string was not in a correct format." }, log.Skip(2).Take(2));
