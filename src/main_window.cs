@@ -1397,7 +1397,6 @@ namespace USB_link
             string ID = "";
             int transfer_start = 0;
             int transfer_stop = 0;
-            int last_transfer_stop = 0;
 
             //colomon headers
             for (int i = 0; i < TheDataTable.ColumnCount; i++)
@@ -1424,7 +1423,6 @@ namespace USB_link
                         {
                             //transfer Table data to string porporties
                             s += GetLogDataAsTextToExportColGroup(transfer_start, transfer_stop);
-                            last_transfer_stop = transfer_stop;
                             //change to next 
                             ID = ma;
                             transfer_start = i;
