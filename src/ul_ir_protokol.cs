@@ -553,7 +553,12 @@ namespace USB_link
 					thread_pack writer_pack = new thread_pack {port = usb_link, data = send, rx_index = rx_ptr, end_thread = true};
 					try
 					{
-						writer.RunWorkerAsync(writer_pack);
+						// The writer stays busy for 30 ms after each ack, and a short last frame
+						// arrives sooner: its ack must reach the unit all the same.
+						if (writer.IsBusy)
+							usb_link.Write(send, 0, 4);
+						else
+							writer.RunWorkerAsync(writer_pack);
 					}
 					catch (Exception t)
 					{

@@ -16,7 +16,8 @@ namespace USB_link.Tests
             "1 2026-05-04 08:10:00 95.0 14.5 100.75 last\n" +
             "1 2026-05-04 09:00:00 97.25 14.0 101.0\n" +
             "4 2026-05-04 08:05:00 88.5 15.5 99.25\n" +
-            "4 2026-05-04 08:15:00 87.75 15.75 98.5\n";
+            "4 2026-05-04 08:15:00 87.75 15.75 98.5\n" +
+            "9 2026-05-04 08:20:00 110.25 11.0 103.25\n";
 
         private static void WaitForVersion(main_window window, string version)
         {
@@ -39,7 +40,7 @@ namespace USB_link.Tests
 
                     Button receive = Ui.Get<Button>(window, "bt_Receive_log");
                     receive.PerformClick();
-                    Assert.True(Ui.WaitFor(() => receive.Text == "Receive log" && window.Log.Count == 2), "the log did not arrive");
+                    Assert.True(Ui.WaitFor(() => receive.Text == "Receive log" && window.Log.Count == 3), "the log did not arrive");
 
                     List<log_c> id1 = (List<log_c>)window.Log[(byte)1];
                     Assert.Equal(new[] { "08:00:00", "08:10:00", "09:00:00" }, id1.Select(r => r.LogTime.ToString("HH:mm:ss")));
@@ -49,8 +50,13 @@ namespace USB_link.Tests
                     List<log_c> id4 = (List<log_c>)window.Log[(byte)4];
                     Assert.Equal(new[] { 87.75, 15.75, 98.5 }, id4[1].logged_val.Take(3));
                     // ID1's curve breaks after its last-value reading.
-                    Assert.Equal(3, Ui.Get<ZedGraph.ZedGraphControl>(window, "Graph").GraphPane.CurveList.Count);
-                    Assert.Contains("log sent", link.UnitLog);
+                    Assert.Equal(4, Ui.Get<ZedGraph.ZedGraphControl>(window, "Graph").GraphPane.CurveList.Count);
+                    // The last frame is short (26 bytes): its ack too reaches the unit, so the
+                    // new log asked for next is empty.
+                    Assert.True(Ui.WaitFor(() => link.UnitLog.Contains("log sent"), 3000), link.UnitLog);
+                    Ui.Get<CheckBox>(window, "cb_entire_log").Checked = false;
+                    receive.PerformClick();
+                    Assert.True(Ui.WaitFor(() => link.UnitLog.Contains("log asked (n): 0 readings")), link.UnitLog);
 
                     SaveFileDialog dump = Ui.Get<SaveFileDialog>(window, "dump_memmory");
                     dump.FileName = Ui.TempFile("dump.txt");
