@@ -303,12 +303,7 @@ namespace USB_link
 			}
 			try
 			{
-				// The writer stays busy for 30 ms after each ack; the abort must reach the unit
-				// all the same, or it goes on sending.
-				if (writer.IsBusy)
-					usb_link.Write(send, 0, 4);
-				else
-					writer.RunWorkerAsync(writer_pack);
+				write_command(writer_pack);
 			}
 			catch (Exception e)
 			{
@@ -553,12 +548,7 @@ namespace USB_link
 					thread_pack writer_pack = new thread_pack {port = usb_link, data = send, rx_index = rx_ptr, end_thread = true};
 					try
 					{
-						// The writer stays busy for 30 ms after each ack, and a short last frame
-						// arrives sooner: its ack must reach the unit all the same.
-						if (writer.IsBusy)
-							usb_link.Write(send, 0, 4);
-						else
-							writer.RunWorkerAsync(writer_pack);
+						write_command(writer_pack);
 					}
 					catch (Exception t)
 					{
@@ -611,6 +601,16 @@ namespace USB_link
 			{
 				Debug.WriteLine("reader_RunWorkerCompleted4: "+t.Message.ToString()+"\n");
 			}
+		}
+
+		// The writer stays busy for 30 ms after each ack; a command that comes sooner (an abort,
+		// or the ack of a short last frame) is written directly, or it never reaches the unit.
+		private void write_command(thread_pack writer_pack)
+		{
+			if (writer.IsBusy)
+				usb_link.Write(writer_pack.data, 0, 4);
+			else
+				writer.RunWorkerAsync(writer_pack);
 		}
 
 		private void set_version_string(object sender, RunWorkerCompletedEventArgs e)
