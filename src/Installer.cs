@@ -24,6 +24,8 @@ namespace USB_link
         // install: here the language is set
         public override void Install(IDictionary stateSaver)
         {
+            // The base class runs the nested installers and records the state Commit reads.
+            base.Install(stateSaver);
             SetLanaguageAtInstallation();
         }
 

@@ -102,18 +102,20 @@ namespace USB_link
             // inside catch blocks keep running.
             try
             {
-                // File open
-                StreamWriter writer = File.AppendText(LogFilePath);
-                // The timestamp uses the current culture's date format.
-                string logdate = DateTime.Now.ToString();
+                // File open; the using closes it also when a write fails.
+                using (StreamWriter writer = File.AppendText(LogFilePath))
+                {
+                    // The timestamp uses the current culture's date format.
+                    string logdate = DateTime.Now.ToString();
 
-                writer.Write("---------------------------------------------\r\n");
-                writer.Write(logdate + " - Version:" + Application.ProductVersion + "\r\n");
-                writer.Write(ExceptionObject.Message + "\r\n");
-                writer.Write(ExceptionObject.StackTrace + "\r\n");
+                    writer.Write("---------------------------------------------\r\n");
+                    writer.Write(logdate + " - Version:" + Application.ProductVersion + "\r\n");
+                    writer.Write(ExceptionObject.Message + "\r\n");
+                    writer.Write(ExceptionObject.StackTrace + "\r\n");
 
-                writer.Flush();
-                writer.Close();
+                    writer.Flush();
+                    writer.Close();
+                }
             }
             catch (UnauthorizedAccessException)
             {
@@ -134,18 +136,20 @@ namespace USB_link
         {
             try
             {
-                // File open
-                StreamWriter writer = File.AppendText(LogFilePath);
-                string logdate = DateTime.Now.ToString();
+                // File open; the using closes it also when a write fails.
+                using (StreamWriter writer = File.AppendText(LogFilePath))
+                {
+                    string logdate = DateTime.Now.ToString();
 
-                writer.Write("---------------------------------------------\r\n");
-                writer.Write(logdate + " - Version:" + Application.ProductVersion + "\r\n");
-                writer.Write(ExceptionName + "\r\n");
-                writer.Write(ExceptionObject.Message + "\r\n");
-                writer.Write(ExceptionObject.StackTrace + "\r\n");
+                    writer.Write("---------------------------------------------\r\n");
+                    writer.Write(logdate + " - Version:" + Application.ProductVersion + "\r\n");
+                    writer.Write(ExceptionName + "\r\n");
+                    writer.Write(ExceptionObject.Message + "\r\n");
+                    writer.Write(ExceptionObject.StackTrace + "\r\n");
 
-                writer.Flush();
-                writer.Close();
+                    writer.Flush();
+                    writer.Close();
+                }
             }
             catch (UnauthorizedAccessException)
             {
@@ -241,9 +245,7 @@ namespace USB_link
                           DateTime.Now.TimeOfDay.ToString() + "  " + exception.GetType().Name;
                 Body = exception.Message + "\n \n \n" + exception.StackTrace;
 
-                SendErrorEmailTilJalrezo(Subject, Body);
-
-                return true;
+                return SendErrorEmailTilJalrezo(Subject, Body);
             }
             catch 
             {

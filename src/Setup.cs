@@ -300,6 +300,7 @@ namespace USB_link
           
             button1.Text = languagePack[8]; // Update
             button2.Text = languagePack[9]; // Close
+            lblLastSelectedPortText.Text = languagePack[10]; // Last selected port
             // Entry 11 is the alias example shown under the alias box.
             this.textBox1.Text = languagePack[11]; // Examples
 
@@ -405,7 +406,7 @@ namespace USB_link
                                                  "Trennung char",   // 7
                                                  "Update",    // 8
                                                  "close", 
-                                                 "Letzter ausgewählter Hafen",
+                                                 "Zuletzt gewählter Port",
                                                  "e.g. ID1=Tank 1",  // 11
                                          };
 
@@ -423,7 +424,7 @@ namespace USB_link
                                                  "Separation char",   // 7
                                                  "Update",    // 8
                                                  "stäng", 
-                                                 "Senast valda hamnen",
+                                                 "Senast vald port",
                                                  "e.g. ID1=Tank 1",  // 11
                         };
 

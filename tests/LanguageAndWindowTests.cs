@@ -10,7 +10,7 @@ namespace USB_link.Tests
     public class LanguageAndWindowTests
     {
         [Fact]
-        public void TheStoredLanguageDanishGivesDanishMenusAndMessages()
+        public void TheStoredLanguageGivesItsMenusAndMessages()
         {
             Ui.Run(() =>
             {
@@ -25,6 +25,35 @@ namespace USB_link.Tests
                 using (Setup setup = new Setup())
                     Assert.Equal("Indstillinger", setup.Text);
                 window.Close();
+
+                Settings.Default.Languag = new CultureInfo("pl-PL");
+                Assert.Equal("Błąd aplikacji", new ProgramSprogPakke().Get_language_table_for_Messages()[3]);
+            });
+        }
+
+        [Fact]
+        public void TheInstallerStoresTheCultureItRunsUnderAndCommits()
+        {
+            Ui.Run(() =>
+            {
+                Ui.FreshSettings();
+                CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("da-DK");
+                try
+                {
+                    System.Collections.Hashtable state = new System.Collections.Hashtable();
+                    using (Installer installer = new Installer())
+                    {
+                        installer.Install(state);
+                        installer.Commit(state);
+                    }
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+                Settings.Default.Reload();
+                Assert.Equal("da-DK", Settings.Default.Languag.Name);
             });
         }
 

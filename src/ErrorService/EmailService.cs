@@ -49,12 +49,14 @@ namespace USB_link.ErrorService
 
 
                     //Setup client
-                    SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587);
-                    client.Credentials = new NetworkCredential("reports@examplecorp.example", "PASSWORD_PLACEHOLDER");
-                    client.EnableSsl = true;
-                    //Send Message
-                    client.Send(mailMsm);
-                    return true;
+                    using (SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587))
+                    {
+                        client.Credentials = new NetworkCredential("reports@examplecorp.example", "PASSWORD_PLACEHOLDER");
+                        client.EnableSsl = true;
+                        //Send Message
+                        client.Send(mailMsm);
+                        return true;
+                    }
                 }
 
             }
@@ -75,18 +77,19 @@ namespace USB_link.ErrorService
             {
                 mailMsm.From = new MailAddress(sender);
                 mailMsm.To.Add(reciever);
-                mailMsm.To.Add(reciever);
                 mailMsm.Subject = subject;
                 mailMsm.Body = body;
                 mailMsm.IsBodyHtml = true;
 
                 //Setup client
-                SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587);
-                client.Credentials = new NetworkCredential(sender, senderPassword);
-                client.EnableSsl = true;
-                //Send Message
-                client.Send(mailMsm);
-                return true;
+                using (SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587))
+                {
+                    client.Credentials = new NetworkCredential(sender, senderPassword);
+                    client.EnableSsl = true;
+                    //Send Message
+                    client.Send(mailMsm);
+                    return true;
+                }
 
             }
 
@@ -107,12 +110,14 @@ namespace USB_link.ErrorService
 
 
                 //Setup client
-                SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587);
-                client.Credentials = new NetworkCredential("reports@examplecorp.example", "PASSWORD_PLACEHOLDER");
-                client.EnableSsl = true;
-                //Send Message
-                client.Send(mailMsm);
-                return true;
+                using (SmtpClient client = new SmtpClient(Settings.Default.SmtpHost, 587))
+                {
+                    client.Credentials = new NetworkCredential("reports@examplecorp.example", "PASSWORD_PLACEHOLDER");
+                    client.EnableSsl = true;
+                    //Send Message
+                    client.Send(mailMsm);
+                    return true;
+                }
 
             }
         }

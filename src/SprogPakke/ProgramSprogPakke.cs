@@ -109,10 +109,10 @@ namespace USB_link.SprogPakke
                     "Programfel"                 };
                 SprogMsgTabel.Add("sv-SE", Error5);
 
-                string[] Error6 = { "Olöslig Error",
-                    "Gäng Ohanterad Exception",
-                    "Ett fel uppstod. \n Detta tar bort detta fel, skicka rapporten EXAMPLECORP (Klicka Ja för att skicka meddelande)",
-                    "programfel"                 };
+                string[] Error6 = { "Nierozwiązywalny błąd",
+                    "Nieobsługiwany wyjątek wątku",
+                    "Wystąpił błąd. \n Aby usunąć ten błąd, wyślij raport do EXAMPLECORP (kliknij Tak, aby wysłać wiadomość)",
+                    "Błąd aplikacji"                 };
                 SprogMsgTabel.Add("pl-PL", Error6);
 
                 return true;
