@@ -441,14 +441,14 @@ namespace USB_link
             this.export_csv_data.DefaultExt = "txt";
             this.export_csv_data.FileName = "usb link log";
             resources.ApplyResources(this.export_csv_data, "export_csv_data");
-            this.export_csv_data.InitialDirectory = "%USERPROFILE%\\desktop";
+            this.export_csv_data.InitialDirectory = System.Environment.ExpandEnvironmentVariables("%USERPROFILE%\\desktop");
             this.export_csv_data.FileOk += new System.ComponentModel.CancelEventHandler(this.export_data_CSV_FileOk);
             // 
             // Load_data
             // 
             this.Load_data.FileName = "openFileDialog1";
             resources.ApplyResources(this.Load_data, "Load_data");
-            this.Load_data.InitialDirectory = "%USERPROFILE%\\desktop";
+            this.Load_data.InitialDirectory = System.Environment.ExpandEnvironmentVariables("%USERPROFILE%\\desktop");
             this.Load_data.FileOk += new System.ComponentModel.CancelEventHandler(this.Load_data_FileOk);
             // 
             // dump_memmory
@@ -456,7 +456,7 @@ namespace USB_link
             this.dump_memmory.DefaultExt = "bin";
             this.dump_memmory.FileName = "Polaris_memmory_dump";
             resources.ApplyResources(this.dump_memmory, "dump_memmory");
-            this.dump_memmory.InitialDirectory = "%USERPROFILE%\\desktop";
+            this.dump_memmory.InitialDirectory = System.Environment.ExpandEnvironmentVariables("%USERPROFILE%\\desktop");
             this.dump_memmory.FileOk += new System.ComponentModel.CancelEventHandler(this.dump_memmory_FileOk);
             // 
             // TableCheckedListBox
@@ -475,7 +475,7 @@ namespace USB_link
             this.export_txt_data.DefaultExt = "txt";
             this.export_txt_data.FileName = "usb link log";
             resources.ApplyResources(this.export_txt_data, "export_txt_data");
-            this.export_txt_data.InitialDirectory = "%USERPROFILE%\\desktop";
+            this.export_txt_data.InitialDirectory = System.Environment.ExpandEnvironmentVariables("%USERPROFILE%\\desktop");
             this.export_txt_data.FileOk += new System.ComponentModel.CancelEventHandler(this.export_data_txt_FileOk);
             // 
             // CheckedListBoxMainIDs

@@ -351,8 +351,8 @@ namespace USB_link
                 {
                     string[] tid = id[i].Split(new char[] { '=' });
                     string str = tid[0].Trim().ToUpperInvariant();
-                    // Lines whose key lacks "ID" are ignored.
-                    if (!IDAlias.ContainsKey(str) && (str.Contains("ID")))
+                    // Lines without '=' or whose key lacks "ID" are ignored.
+                    if (tid.Length > 1 && !IDAlias.ContainsKey(str) && (str.Contains("ID")))
                     {
                         IDAlias.Add(str, tid[1].Trim());
                     }
@@ -777,18 +777,26 @@ namespace USB_link
                         // 32-bit field (offset 4) is the device type. 3 is DBT_DEVTYP_PORT, so
                         // only serial-port arrivals and removals re-test the link.
                         int devType = Marshal.ReadInt32(m.LParam, 4);
-                        if (devType == 3)
+                        // With no link object (its construction failed at the start) there is
+                        // nothing to test.
+                        if (devType == 3 && usb_link_mgm != null)
                         {
                             // The same branch serves plug-in and unplug. test_device decides which
                             // one happened, and a removal lands in the else branch.
                             if (usb_link_mgm.test_device())
                             {
-                                usb_link_mgm.get_handy_version();
-                                // Handlers are added here without first removing them. The
-                                // completion handler removes them again once the version is known
-                                // or the port closes.
-                                tjek_for_update.DoWork += new DoWorkEventHandler(tjek_version_update);
-                                tjek_for_update.RunWorkerCompleted += new RunWorkerCompletedEventHandler(tjek_version_RunWorkerCompleted);
+                                // Remove-then-add keeps one subscription. While a version check or
+                                // a transfer still uses the worker, no question is sent and no
+                                // handler is added; the RunWorkerAsync below then fails and is
+                                // caught.
+                                if (!tjek_for_update.IsBusy)
+                                {
+                                    usb_link_mgm.get_handy_version();
+                                    tjek_for_update.DoWork -= new DoWorkEventHandler(tjek_version_update);
+                                    tjek_for_update.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(tjek_version_RunWorkerCompleted);
+                                    tjek_for_update.DoWork += new DoWorkEventHandler(tjek_version_update);
+                                    tjek_for_update.RunWorkerCompleted += new RunWorkerCompletedEventHandler(tjek_version_RunWorkerCompleted);
+                                }
 
                                 string[] sprog;
                                 try
@@ -1462,7 +1470,7 @@ namespace USB_link
             //filename validator
             int file_split_point = export_csv_data.FileName.LastIndexOf('.');
             string File_Extension = export_csv_data.FileName.Substring(file_split_point);
-            export_csv_data.FileName.Replace(File_Extension, ".csv");
+            export_csv_data.FileName = export_csv_data.FileName.Replace(File_Extension, ".csv");
 
             string Data_To_Export = GetLogDataAsCSV();
             // ASCII encoding turns characters outside 7-bit ASCII (such as ø or é in headers) into
@@ -1498,7 +1506,7 @@ namespace USB_link
             //filename validator
             int file_split_point = export_csv_data.FileName.LastIndexOf('.');
             string File_Extension = export_csv_data.FileName.Substring(file_split_point);
-            export_csv_data.FileName.Replace(File_Extension,".txt");
+            export_csv_data.FileName = export_csv_data.FileName.Replace(File_Extension,".txt");
 
             FileStream export_csv_file = File.Open(export_csv_data.FileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             export_csv_file.Close();
@@ -1552,8 +1560,8 @@ namespace USB_link
 
             try
             {
-                StreamReader load_csv_str = new System.IO.StreamReader(Load_data.FileName);
-                load_string = load_csv_str.ReadToEnd();
+                using (StreamReader load_csv_str = new System.IO.StreamReader(Load_data.FileName))
+                    load_string = load_csv_str.ReadToEnd();
             }
             catch (Exception ex)
             {
@@ -1629,7 +1637,8 @@ namespace USB_link
                         Log.Add(ID, log);
                     }
 
-                    if (Lines[current_line].Equals(""))
+                    // The last reading may also be the file's last line.
+                    if (current_line == Lines.Length || Lines[current_line].Equals(""))
                     {
                         break;
                     }
@@ -1671,6 +1680,8 @@ namespace USB_link
             myPane.Chart.Fill = new Fill(Color.White, Color.LightBlue, 45.0f);
 
             Graph.IsShowPointValues = true;
+            // Removed first, so each redraw leaves one tooltip handler.
+            Graph.PointValueEvent -= new ZedGraphControl.PointValueHandler(this.ToolTipPointValueHandler);
             Graph.PointValueEvent += new ZedGraphControl.PointValueHandler(this.ToolTipPointValueHandler);
 
             Graph.IsEnableHPan = true;
@@ -2249,7 +2260,6 @@ namespace USB_link
 
             foreach (CurveItem item in Graph.GraphPane.CurveList)
             {
-                item.IsVisible = false;
             }
 
             for (int i = 0; i < TableCheckedListBox.Items.Count; i++)
@@ -2273,9 +2283,9 @@ namespace USB_link
                 return;
 
             if (TableCheckedListBox.GetItemChecked(index))
-                enable_line((string)TableCheckedListBox.SelectedItem);
+                enable_line((string)TableCheckedListBox.Items[index]);
             else
-                disable_line((string)TableCheckedListBox.SelectedItem);
+                disable_line((string)TableCheckedListBox.Items[index]);
 
             foreach (CurveItem item in Graph.GraphPane.CurveList)
             {                
@@ -2456,7 +2466,7 @@ namespace USB_link
             //filename validator
             int file_split_point = export_txt_data.FileName.LastIndexOf('.');
             string File_Extension = export_txt_data.FileName.Substring(file_split_point);
-            export_txt_data.FileName.Replace(File_Extension, ".txt");
+            export_txt_data.FileName = export_txt_data.FileName.Replace(File_Extension, ".txt");
 
             string Data_To_Export = GetLogDataAsTextToExport();
             byte[] data = System.Text.Encoding.ASCII.GetBytes(Data_To_Export);
@@ -2507,7 +2517,7 @@ namespace USB_link
 
         private void ChangeGraphTextSporg(string[] sprog)
         {
-            forChangeLoanguageText.XAxis.Title.Text = "sprog[16] ";
+            forChangeLoanguageText.XAxis.Title.Text = sprog[16];
         }
 
         public void ChangeInterfaceSporg()

@@ -349,9 +349,10 @@ namespace USB_link
                             catch (Exception ex)
                             {
                                 Debug.WriteLine("AddData: " + ex.Message.ToString() + "\n");
-                                // A value that fails here is written as 0.1234, and the other
-                                // cells of the row are still filled.
-                                Table.Rows[row].Cells[AliasedColumnLogDate].Value = 0.1234;
+                                // A value that fails here (not a number, or a unit the
+                                // logger has no value for) leaves its cell empty, and the
+                                // other cells of the row are still filled.
+                                Table.Rows[row].Cells[AliasedColumnLogDate].Value = null;
                             }
                         }
                         // A filled row cannot be edited.

@@ -123,6 +123,22 @@ namespace USB_link.Tests
                 Toggle(Ui.Get<CheckedListBox>(window, "TableCheckedListBox"), "ID1 Temperature", false);
                 Assert.DoesNotContain("ID1 Temperature", VisibleColumns(window));
                 Assert.Equal(17, VisibleColumns(window).Length);
+                Assert.True(Curve(window, "ID1").IsVisible && Curve(window, "ID3").IsVisible);
+                window.Close();
+            });
+        }
+
+        [Fact]
+        public void AValueThatIsNoNumberLeavesItsCellEmpty()
+        {
+            Ui.Run(() =>
+            {
+                Ui.FreshSettings();
+                main_window window = Ui.Start();
+                Ui.Fill(window, Ui.Log(2, new[] { Ui.Reading("2026-05-04 08:00:00", 96.5, double.NaN, 101.5) }));
+                DataGridViewRow row = Ui.Get<DataGridView>(window, "TheDataTable").Rows[0];
+                Assert.Equal(96.5m, row.Cells["ID2 %Saturated O2"].Value);
+                Assert.Null(row.Cells["ID2 Temperature"].Value);
                 window.Close();
             });
         }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using USB_link.Properties;
 using Xunit;
@@ -36,6 +37,35 @@ namespace USB_link.Tests
                     window.Close();
                 }
             });
+        }
+
+        [Fact]
+        public void WithNoLinkObjectAPortArrivalIsIgnored()
+        {
+            object portName = Link.PortName;
+            Link.PortName = null;           // the USB bridge's key without its port name
+            try
+            {
+                Ui.Run(() =>
+                {
+                    Ui.FreshSettings("Auto");
+                    main_window window = Ui.Start();
+                    Assert.Equal("Drivers not installed", Ui.Get<ToolStripStatusLabel>(window, "StatusBar").Text);
+
+                    IntPtr header = Marshal.AllocHGlobal(12);
+                    Marshal.WriteInt32(header, 4, 3);                   // DBT_DEVTYP_PORT
+                    Message arrival = Message.Create(window.Handle, 0x219, (IntPtr)0x8000, header);
+                    typeof(main_window).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(window, new object[] { arrival });
+                    Marshal.FreeHGlobal(header);
+                    Assert.Equal("Drivers not installed", Ui.Get<ToolStripStatusLabel>(window, "StatusBar").Text);
+                    window.Close();
+                });
+            }
+            finally
+            {
+                Link.PortName = portName;
+            }
         }
 
         [Fact]
