@@ -94,8 +94,9 @@ namespace USB_link
             {
                 // the log ALWAYS starts with a valid header.
                 pos_in_flash = header.time.next_log_header_ptr;
-                if (pos_in_flash >= flash_memmory.Length) break;
-                // Header layout, 26 bytes, little-endian: version, value mask, start time (4),
+                // A header cut off at the end of the image ends the walk.
+                if (pos_in_flash + 30 > flash_memmory.Length) break;
+                // Header layout, 30 bytes, little-endian: version, value mask, start time (4),
                 // time prev/next (4+4), id prev/next (4+4), count, interval, head id (2 each), log
                 // ID, setting.
                 header.version = flash_memmory[pos_in_flash++];
@@ -145,7 +146,7 @@ namespace USB_link
                 // Each record holds a 2-byte status and a 2-byte seconds offset, then one 4-byte
                 // float per set mask bit, lowest bit first. Example: mask 0x05 selects values 0
                 // and 2, giving 12 bytes per record.
-                for(int i=0; (i<header.this_log_count) && (pos_in_flash<flash_memmory.Length); i++)
+                for(int i=0; (i<header.this_log_count) && (pos_in_flash + 4 <= flash_memmory.Length); i++)
                 {
                     log_c reading = new log_c();
                     reading.status.set_status(flash_memmory[pos_in_flash++]
@@ -156,7 +157,7 @@ namespace USB_link
                     // log_time is an offset from the header's start time, at most 65535 s.
                     reading.LogTime = convert_julian_to_datetime(log_time + (ulong)header.start_epoch_sec);
                     // covert log time
-                    for (int log_val = 0; log_val < LOG_MAX_VALUES; log_val++)
+                    for (int log_val = 0; log_val < LOG_MAX_VALUES && pos_in_flash + 4 <= flash_memmory.Length; log_val++)
                     {
                         byte check_bit = (byte)(1 << log_val);
                         if ((header.enabled_values & check_bit) == check_bit)

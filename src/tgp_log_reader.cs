@@ -108,9 +108,9 @@ namespace USB_link
             catch (Exception ) 
             {
                 System.Diagnostics.Debug.WriteLine("EH");
+                // With no image there is nothing to decode: the caller gets the real cause.
+                throw;
             }
-            // Runs even when building the image failed; then flash_memmory may be null or partly
-            // filled.
             convert_flash_to_log();
         }
 
@@ -118,6 +118,7 @@ namespace USB_link
         private void convert_flash_to_log()
         {
             long buffer_ptr = 0;
+            HashSet<long> read_headers = new HashSet<long>();
             log_header_c current = new log_header_c();
             current.time = new linked_node_c();
             current.id = new linked_node_c();
@@ -129,8 +130,9 @@ namespace USB_link
             {
                 buffer_ptr = current.time.next_log_header_ptr;
 
-                // A pointer beyond the image ends decoding instead of throwing.
-                if (buffer_ptr >= this.flash_memmory.Length) return;
+                // A pointer beyond the image, or back to a header already read (a zero pointer
+                // from a missing frame, say), ends decoding instead of throwing or looping.
+                if (buffer_ptr >= this.flash_memmory.Length || !read_headers.Add(buffer_ptr)) return;
 
                 current.version = flash_memmory[buffer_ptr++];
 
@@ -226,7 +228,7 @@ namespace USB_link
                 this.Log.Remove((Byte)current.this_log_id);
             }
 
-            for (long i = 0; i < (long)current.this_log_count && addr < flash_memmory.Length; i++)
+            for (long i = 0; i < (long)current.this_log_count && addr + 4 <= flash_memmory.Length; i++)
             {
                 log_c new_log_entry = new log_c();
                 // Each sample begins with a 16-bit status and a 16-bit seconds offset from the
@@ -241,8 +243,9 @@ namespace USB_link
                 new_log_entry.LogTime = convert_julian_to_datetime(sampled_epoc + (ulong)current.start_epoch_sec);
 
                 // A set bit m in the enable mask means a 4-byte float for value m follows; clear
-                // bits take no space.
-                for (int m = 0; m < LOG_MAX_VALUES; m++)
+                // bits take no space. A sample cut off at the end of the image keeps the values
+                // read so far.
+                for (int m = 0; m < LOG_MAX_VALUES && addr + 4 <= flash_memmory.Length; m++)
                 {
                     byte mask = (byte)(1 << m);
                     if ((current.enabled_values & mask) == mask)
@@ -337,7 +340,7 @@ namespace USB_link
                 this.Log.Remove((Byte)current.this_log_id);
             }
 
-            for (long i = 0; i < (long)current.this_log_count && addr < flash_memmory.Length; i++)
+            for (long i = 0; i < (long)current.this_log_count && addr + 4 <= flash_memmory.Length; i++)
             {
                 log_c new_log_entry = new log_c();
                 new_log_entry.status.set_status(flash_memmory[addr] + (flash_memmory[addr + 1] << 8));

@@ -200,6 +200,10 @@ namespace USB_link
 			// adding twice would run it twice per completion.
 			reader.RunWorkerCompleted-=new RunWorkerCompletedEventHandler(set_version_string);
 			reader.RunWorkerCompleted+=new RunWorkerCompletedEventHandler(set_version_string);
+			// A one-shot command before (a log request) detached the writer's completion, which
+			// repeats this question until it is answered.
+			writer.RunWorkerCompleted-=new RunWorkerCompletedEventHandler(writer_RunWorkerCompleted);
+			writer.RunWorkerCompleted+=new RunWorkerCompletedEventHandler(writer_RunWorkerCompleted);
 
 			thread_pack reader_pack = new thread_pack {port = usb_link, data = rx_buffer, rx_index = rx_ptr, timedOut = false};
 			thread_pack writer_pack = new thread_pack {port = usb_link, data = send, rx_index = rx_ptr, timedOut = false};
@@ -288,6 +292,7 @@ namespace USB_link
 			send[2] = 0x41;
 			send[3] = 0xFC;
 
+			reader.RunWorkerCompleted-=new RunWorkerCompletedEventHandler(reader_RunWorkerCompleted);
 			reader.RunWorkerCompleted+=new RunWorkerCompletedEventHandler(reader_RunWorkerCompleted);
 
 			thread_pack reader_pack = new thread_pack {port = usb_link, data = rx_buffer, rx_index = rx_ptr, end_thread = false, timedOut = false};
@@ -485,11 +490,12 @@ namespace USB_link
 
 		private void reader_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			thread_pack datapack = e.Result as thread_pack;
+			// A cancelled worker has no result to read: Result throws then.
+			thread_pack datapack = e.Cancelled ? null : e.Result as thread_pack;
 
 			try
 			{
-				if (datapack.timedOut)
+				if (e.Cancelled || datapack.timedOut)
 				{
 					reader.RunWorkerCompleted-=new RunWorkerCompletedEventHandler(reader_RunWorkerCompleted);
 					return;
@@ -569,8 +575,9 @@ namespace USB_link
 				else // else ask for this block again.
 				{
 					// A bad or incomplete frame gets a 'b' reply and the reader is restarted on
-					// the same pack to receive it again.
+					// the same pack to receive it again, from data[0].
 					datapack.timedOut = false;
+					datapack.rx_index = 0;
 					// Ask for current block.
 					send[0] = 0x00;
 					send[1] = (byte)'b'; // b for bad...
@@ -615,7 +622,8 @@ namespace USB_link
 
 		private void set_version_string(object sender, RunWorkerCompletedEventArgs e)
 		{
-			thread_pack datapack = e.Result as thread_pack;
+			// A cancelled worker has no result to read: Result throws then.
+			thread_pack datapack = e.Cancelled ? null : e.Result as thread_pack;
 			try
 			{
 				// the worker will only set 'e.Cancedled' when something abnormal has happened or

@@ -70,6 +70,27 @@ namespace USB_link.Tests
         }
 
         [Fact]
+        public void TheReadersCompletionIsAttachedOnceAndTakesACancelledRun()
+        {
+            Ui.Run(() =>
+            {
+                ul_ir_protokol link = new ul_ir_protokol(Ui.NoPort);
+                BackgroundWorker reader = Ui.Get<BackgroundWorker>(link, "reader");
+                link.get_log(true);
+                link.abort_log();
+                link.abort_log();
+                Assert.Single(Ui.Get<RunWorkerCompletedEventHandler>(reader, "RunWorkerCompleted").GetInvocationList(),
+                    handler => handler.Method.Name == "reader_RunWorkerCompleted");
+
+                // A run that ends cancelled has no result to read.
+                RunWorkerCompletedEventArgs cancelled = new RunWorkerCompletedEventArgs(null, null, true);
+                Ui.Call(link, "reader_RunWorkerCompleted", reader, cancelled);
+                Ui.Call(link, "set_version_string", reader, cancelled);
+                Ui.Pump(300);
+            });
+        }
+
+        [Fact]
         public void AutoFindsThePortTheRegistryNames()
         {
             using (Link link = new Link("newer", Readings, "--type", "1", "--firmware", "4.05"))

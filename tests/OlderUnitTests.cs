@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Text;
@@ -114,6 +115,33 @@ namespace USB_link.Tests
                     Assert.Equal("Log transfere failed: The unit stopped answering.", Status(window).Text);
                     Assert.Equal(Color.Red, Status(window).ForeColor);
                     window.Close();
+                });
+            }
+        }
+
+        [Fact]
+        public void TheCradlesLineTestAndReaderEndWhenCancelledOrWhenThePortCloses()
+        {
+            using (Link link = new Link())
+            {
+                Ui.Run(() =>
+                {
+                    Polaris_Cradle cradle = new Polaris_Cradle(link.ProgramPort);
+                    cradle.EnableTimeOut(100);
+                    cradle.Start_Communcation();
+
+                    // A line test's run during which the reader met a packet's end (and so
+                    // counts from 0 again) reports itself cancelled.
+                    BackgroundWorker test = Ui.Get<BackgroundWorker>(cradle, "MeasureSignal");
+                    test.CancelAsync();
+                    DoWorkEventArgs run = new DoWorkEventArgs(null);
+                    Ui.Call(cradle, "MeasureSignal_Send", test, run);
+                    Assert.True(run.Cancel, "the line test goes on");
+
+                    // The port closes under the reader, its field still set.
+                    Ui.Get<System.IO.Ports.SerialPort>(cradle, "Polaris_ComPort").Close();
+                    Assert.True(Ui.WaitFor(() => !Ui.Get<BackgroundWorker>(cradle, "Polaris_Reader").IsBusy, 3000), "the reader restarts on a closed port");
+                    cradle.CloseComPort();
                 });
             }
         }

@@ -59,6 +59,59 @@ namespace USB_link.Tests
             Assert.True(log[1].status.last_value);
         }
 
+        private static List<byte> VersionOneHeader(byte mask, int count, long next)
+        {
+            List<byte> image = new List<byte> { 1, mask };
+            Put(image, Start, 4);
+            Put(image, 0xFFFFFFFF, 4); Put(image, next, 4);         // time prev, next
+            Put(image, 0xFFFFFFFF, 4); Put(image, 0xFFFFFFFF, 4);   // id prev, next
+            Put(image, count, 2); Put(image, 60, 2); Put(image, 0, 2);
+            image.Add(3); image.Add(0);                             // log id, setting
+            return image;
+        }
+
+        [Fact]
+        public void AHeaderPointingBackEndsTheLog()
+        {
+            List<byte> image = VersionOneHeader(0x01, 1, 0);        // next: the header itself
+            Put(image, 0xFFFF, 2); Put(image, 0, 2);
+            image.AddRange(BitConverter.GetBytes(96.5f));
+            image.AddRange(new byte[56]);                           // a missing frame's zeros
+
+            System.Threading.Tasks.Task<Dictionary<byte, List<log_c>>> decoding = System.Threading.Tasks.Task.Run(() => Decode(image));
+            Assert.True(decoding.Wait(5000), "the decoder walks the chain forever");
+            Assert.Equal(new[] { 96.5 }, decoding.Result[3].Select(r => r.logged_val[0]));
+        }
+
+        [Fact]
+        public void AnImageCutOffInASampleKeepsTheSamplesBeforeIt()
+        {
+            List<byte> image = VersionOneHeader(0x03, 3, 0xFFFFFFFF);
+            Put(image, 0xFFFF, 2); Put(image, 0, 2);
+            image.AddRange(BitConverter.GetBytes(96.5f)); image.AddRange(BitConverter.GetBytes(14.25f));
+            Put(image, 0xFFFF, 2); Put(image, 60, 2);
+            image.AddRange(BitConverter.GetBytes(95.5f)); image.AddRange(new byte[] { 1, 2 });
+            List<log_c> log = Decode(image)[3];
+            Assert.Equal(new[] { 96.5, 95.5 }, log.Select(r => r.logged_val[0]));
+            Assert.Equal(new[] { 14.25, 0 }, log.Select(r => r.logged_val[1]));
+
+            image = new List<byte> { 2, 0xFE };                     // version 2, value 0
+            Put(image, 7, 2); Put(image, Start, 4);
+            Put(image, 0xFFFFFFFF, 4); Put(image, 0xFFFFFFFF, 4); Put(image, 0xFFFFFFFF, 4); Put(image, 0xFFFFFFFF, 4);
+            Put(image, 2, 2); Put(image, 60, 2); image.Add(9); image.Add(0);
+            Put(image, 0xFFFF, 2); Put(image, 0, 2); image.AddRange(BitConverter.GetBytes(96.5f));
+            Put(image, 0xFFFF, 2);                                  // the second sample ends in its time
+            Assert.Equal(new[] { 96.5 }, Decode(image)[9].Select(r => r.logged_val[0]));
+        }
+
+        [Fact]
+        public void ReceivedFramesThatMakeNoImageReportWhy()
+        {
+            ul_ir_protokol link = new ul_ir_protokol(Ui.NoPort);
+            link.all_frames = new ul_ir_protokol.header_c[0];
+            Assert.Throws<IndexOutOfRangeException>(() => new tgp_log_reader(link, new System.Collections.Hashtable()));
+        }
+
         [Fact]
         public void AnUnknownHeaderVersionEndsTheLog()
         {
@@ -100,6 +153,33 @@ namespace USB_link.Tests
             Assert.Equal(8.5f, id4[22].MgL);
             Assert.Equal(14.25f, id4[22].Temp);
             Assert.Equal(22, ReadFlash(image, 5).Length);
+        }
+
+        [Fact]
+        public void FlashTimesFallOnTheirCalendarDays()
+        {
+            DateTime[] days =
+            {
+                new DateTime(2024, 1, 1, 9, 0, 0), new DateTime(2024, 2, 29, 9, 0, 0), new DateTime(2024, 3, 1, 9, 0, 0),
+                new DateTime(2026, 2, 28, 9, 0, 0), new DateTime(2026, 3, 31, 9, 0, 0), new DateTime(2026, 7, 31, 9, 0, 0),
+                new DateTime(2026, 12, 1, 9, 0, 0), new DateTime(2026, 12, 31, 9, 0, 0),
+            };
+            List<byte> image = new List<byte>();
+            foreach (DateTime day in days)
+                Record(image, (int)(day - new DateTime(2016, 1, 1)).TotalSeconds, 900, 850, 1425, 4);
+            Record(image, unchecked((int)0xFFFFFFFF), 0, 0, 0, 4);
+            Assert.Equal(days, ReadFlash(image, 4).Select(r => r.Time));
+        }
+
+        [Fact]
+        public void AnErasedFlashHoldsNoSensor()
+        {
+            List<byte> image = new List<byte>();
+            Record(image, unchecked((int)0xFFFFFFFF), 0, 0, 0, 0xFF);
+            Polaris_Flash_Reader reader = new Polaris_Flash_Reader(image.ToArray(), 0);
+            reader.MakeLogUnderstanderble();
+            Assert.Equal(0, reader.ID.GetLength(1));
+            Assert.Empty(reader.PolarisData);
         }
 
         [Fact]

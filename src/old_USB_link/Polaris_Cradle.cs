@@ -269,11 +269,13 @@ namespace old_USB_link
                     Polaris_Reader.CancelAsync();
             }
 
-            // in case the reserver has detected that the com port has been set to null
+            // in case the reserver has detected that the com port has been set to null, or a
+            // read failed: the run ends cancelled, so it is not restarted
             if ((Polaris_ComPort == null) || (Polaris_Reader.CancellationPending))
             {
                 if (Polaris_Reader != null)
                     Polaris_Reader.CancelAsync();
+                e.Cancel = true;
             }
             else if (ReceiveBuffer[ReceiveSize] == 252)
             {
@@ -319,6 +321,9 @@ namespace old_USB_link
                 if (Polaris_ComPort != null)
                 {
                     Polaris_ComPort.Write("UUUUU");
+                    // A frame's end cancels the test (the reader's count is 0 again then), so
+                    // the run reports it cancelled.
+                    e.Cancel = MeasureSignal.CancellationPending;
                 }
                 else
                 {

@@ -165,23 +165,26 @@ namespace old_USB_link
                             years = (years < 0) ? 0 : years;
 
                             setLeapYear = ((years + BaseYear) % 4) != 0 ? 0 : 1;
-                            jul -= (int)(years * 365.25);
+                            // Day of the year from 1: a leap year starts whole 365.25 years in, the
+                            // three after it a day later, so the leap year's count gets the day.
+                            jul -= (int)(years * 365.25) - setLeapYear;
 
 
-                            // isoler day and month
-                            if (jul < 59 + setLeapYear)
+                            // isoler day and month; March to July and August to December each run
+                            // 31, 30, 31, 30, 31 days, two months to 61 days
+                            if (jul < 60 + setLeapYear)
                             {
                                 monthPtr = (jul > 31) ? 2 : 1;
                                 jul = (jul > 31) ? jul - 31 : jul;
                             }
-                            else if (jul < 212 + setLeapYear)
+                            else if (jul < 213 + setLeapYear)
                             {
-                                monthPtr = ((jul - (59 + setLeapYear)) / 31) + 3;
-                                jul -= (monthPtr - 1) * 30 + monthPtr / 2 - (2 + setLeapYear);
+                                monthPtr = ((jul - (60 + setLeapYear)) * 2 / 61) + 3;
+                                jul -= (monthPtr - 1) * 30 + monthPtr / 2 - (2 - setLeapYear);
                             }
                             else
                             {
-                                monthPtr = ((jul - 212 - setLeapYear) / 31) + 7 + 1;
+                                monthPtr = ((jul - 213 - setLeapYear) * 2 / 61) + 7 + 1;
                                 jul -= 212 + setLeapYear;
                                 jul -= (monthPtr - 8) * 30 + (monthPtr - 7) / 2;
                             }
@@ -289,6 +292,12 @@ namespace old_USB_link
         /// </summary>
         private long[] GetIds(LogStruct[] Log)
         {
+            // An erased flash holds no record, and so no sensor.
+            if (PolarisDataPtr < 0)
+            {
+                ID = new long[2, 0];
+                return new long[0];
+            }
             ID = new long[2,1];
             ID[0, 0] = Log[0].LogID;
             ID[1, 0] = 1;
