@@ -42,30 +42,23 @@ namespace USB_link.Tests
         [Fact]
         public void WithNoLinkObjectAPortArrivalIsIgnored()
         {
-            object portName = Link.PortName;
-            Link.PortName = null;           // the USB bridge's key without its port name
-            try
+            Ui.Run(() =>
             {
-                Ui.Run(() =>
-                {
-                    Ui.FreshSettings("Auto");
-                    main_window window = Ui.Start();
-                    Assert.Equal("Drivers not installed", Ui.Get<ToolStripStatusLabel>(window, "StatusBar").Text);
+                Ui.FreshSettings();
+                main_window window = Ui.Start();
+                // What a link object whose construction failed at the start leaves.
+                typeof(main_window).GetField("usb_link_mgm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(window, null);
 
-                    IntPtr header = Marshal.AllocHGlobal(12);
-                    Marshal.WriteInt32(header, 4, 3);                   // DBT_DEVTYP_PORT
-                    Message arrival = Message.Create(window.Handle, 0x219, (IntPtr)0x8000, header);
-                    typeof(main_window).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(window, new object[] { arrival });
-                    Marshal.FreeHGlobal(header);
-                    Assert.Equal("Drivers not installed", Ui.Get<ToolStripStatusLabel>(window, "StatusBar").Text);
-                    window.Close();
-                });
-            }
-            finally
-            {
-                Link.PortName = portName;
-            }
+                IntPtr header = Marshal.AllocHGlobal(12);
+                Marshal.WriteInt32(header, 4, 3);                   // DBT_DEVTYP_PORT
+                Message arrival = Message.Create(window.Handle, 0x219, (IntPtr)0x8000, header);
+                typeof(main_window).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(window, new object[] { arrival });
+                Marshal.FreeHGlobal(header);
+                Assert.Equal("USB link: NOT** connected", Ui.Get<ToolStripStatusLabel>(window, "StatusBar").Text);
+                window.Close();
+            });
         }
 
         [Fact]
