@@ -12,7 +12,7 @@ namespace USB_link.Tests
         {
             Ui.FreshSettings();
             main_window window = Ui.Start();
-            Ui.Fill(window, Ui.Log(1, MendsTests.Id1, 3, MendsTests.Id3));
+            Ui.Fill(window, Ui.Log(1, AliasAndTextExportTests.Id1, 3, AliasAndTextExportTests.Id3));
             return window;
         }
 
@@ -170,7 +170,7 @@ namespace USB_link.Tests
                     () => Ui.Get<ToolStripMenuItem>(window, "clearLogToolStripMenuItem").PerformClick(),
                 })
                 {
-                    Ui.Fill(window, Ui.Log(1, MendsTests.Id1, 3, MendsTests.Id3));
+                    Ui.Fill(window, Ui.Log(1, AliasAndTextExportTests.Id1, 3, AliasAndTextExportTests.Id3));
                     clear();
                     Assert.Empty(window.Log);
                     Assert.Empty(Ui.Get<ZedGraphControl>(window, "Graph").GraphPane.CurveList);

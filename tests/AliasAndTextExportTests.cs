@@ -6,7 +6,7 @@ using Xunit;
 
 namespace USB_link.Tests
 {
-    public class MendsTests
+    public class AliasAndTextExportTests
     {
         internal static readonly log_c[] Id1 =
         {
