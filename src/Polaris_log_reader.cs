@@ -189,8 +189,6 @@ namespace USB_link
         /// </summary>
         private DateTime convert_julian_to_datetime(ulong unix_julian)
         {
-            DateTime dt = new DateTime(1970,1,1,12,0,0,0);
-            DateTime dt2 = dt.AddSeconds(unix_julian);
             ulong rest = unix_julian % 86400;
             unix_julian -= rest;
             int sec = (int)(rest % 60);

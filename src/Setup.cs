@@ -153,8 +153,6 @@ namespace USB_link
         {
             ReturnOnClose = true;
 
-            String LastComPortSelected = ComportSelect.Text;
-
             // Saves the combo text rather than Com, so a port name typed by hand is kept as well.
             Properties.Settings.Default.comPort = ComportSelect.Text;
             Properties.Settings.Default.Languag = Language;

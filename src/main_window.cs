@@ -120,9 +120,6 @@ namespace USB_link
             // Used when "Auto" is set but the registry key for the USB bridge is missing or
             // unreadable.
             object PortName = "COM7";
-            string portValue = Properties.Settings.Default.comPort.ToString();
-
-            string aDsiPortName = portValue;
 
             if (Properties.Settings.Default.comPort == "Auto")
             {
@@ -369,7 +366,6 @@ namespace USB_link
 
         private void MyZoomEvent(ZedGraphControl control, ZoomState oldState, ZoomState newState)
         {
-            int stop = 0;
         }
 
         private void AddBetaPoint(object sender, EventArgs args)
@@ -649,7 +645,6 @@ namespace USB_link
         private void loadbar_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             ul_ir_protokol usb_link_mgr = null;
-            BackgroundWorker bw = sender as BackgroundWorker;
 
             try
             {
@@ -1568,7 +1563,6 @@ namespace USB_link
                 Debug.WriteLine("Load_data_FileOk: " + ex.Message.ToString() + "\n");
                 return;
             }
-            char[] delimiterChars = { '\r', '\n' };
             string[] Lines = load_string.Split(new char[] { '\n' });
 
             int current_line = 0;
@@ -1842,8 +1836,6 @@ namespace USB_link
 
         private void FindAndSetGraphExstreams()
         {
-            int total_size = GetTotalLogSize();
-
             List<double> time_stemps = new List<double>();
 
             foreach (byte key in Log.Keys)
@@ -2934,7 +2926,6 @@ namespace USB_link
 
         private void TableCheckedListBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int pp = TableCheckedListBox.SelectedIndex;
         }
 
         private void buttonClearLog_Click(object sender, EventArgs e)

@@ -215,7 +215,6 @@ namespace USB_link
             int n = arrayData.Length - 1;
             if (n < 1) return true;
 
-            int tmp = arrayData[0];
             for (int i = 0; i < n; i++)
                 if (arrayData[i] < arrayData[i + 1]) return false;
 
@@ -254,10 +253,8 @@ namespace USB_link
             {
                 string Alias = GetAlias(ids[i]);
 
-                string str = Alias;
-
                 // Setup the first columns containing the id and the log date (Time of reading)
-                String AliasedColumnLogDate = str + " Log Date";
+                String AliasedColumnLogDate = Alias + " Log Date";
                 // Existing logger columns are reused, so a repeated call appends rows instead of
                 // adding columns.
                 int col = find_col(AliasedColumnLogDate);
@@ -278,7 +275,7 @@ namespace USB_link
                     // four loggers can to four menueitems oxygen %, ppm, hPa, saturation percent
                     for (int j = 0; j < logged_unit.Length; j++)
                     {
-                        AliasedColumnLogDate = str + " " + logged_unit[j];   // concatenate the new column 
+                        AliasedColumnLogDate = Alias + " " + logged_unit[j];   // concatenate the new column 
                         Table.Columns.Add(AliasedColumnLogDate, Alias + "\n" + logged_unit[j]);  // the head for each of the new columns
                         Table.Columns[AliasedColumnLogDate].ValueType = typeof(decimal);
 
@@ -303,9 +300,7 @@ namespace USB_link
                 {
                     int row = 0;
                     string alias = GetAlias(id);
-
-                    string str = alias;
-                    String AliasedColumnLogDate = str + " Log Date";
+                    String AliasedColumnLogDate = alias + " Log Date";
 
                     //setup the row index variable "row" to point to the first row without data
                     for (row = 0; row < Table.Rows.Count; row++)
@@ -327,8 +322,7 @@ namespace USB_link
                         // Update with new values from logger - IDAlias file at this point can have changed since
                         // first time - reSET the alia to the logger ID
                         alias = GetAlias(id);
-                        str = alias;
-                        AliasedColumnLogDate = str + " Log Date";
+                        AliasedColumnLogDate = alias + " Log Date";
 
                         // Date and long time in the current culture, stored as text to match the
                         // column's string type.
@@ -337,7 +331,7 @@ namespace USB_link
                         // Create the cells next to the Logdate column in the configuratio tool
                         for (int j = 0; j < logged_unit.Length; j++)
                         {
-                            AliasedColumnLogDate = str + " " + logged_unit[j];
+                            AliasedColumnLogDate = alias + " " + logged_unit[j];
 
                             try
                             {

@@ -53,9 +53,7 @@ namespace USB_link.BusinessLogicLayer
         }
         public static string GetUsbConnectedPortNummerFraSetting()
         {
-
-            String comPort = Settings.Default.comPort;
-            return comPort;
+            return Settings.Default.comPort;
         }
 
         public static bool CompareCompAndSettingPortNummer()
@@ -67,7 +65,7 @@ namespace USB_link.BusinessLogicLayer
             // case, so "com3" equals "COM3".
             if (comPortFromSetting == "Auto")
                 return true;
-            else if (GetUsbConnectedPortNummerFraComputer().ToUpper() == GetUsbConnectedPortNummerFraSetting().ToUpper())
+            else if (compPort.ToUpper() == comPortFromSetting.ToUpper())
                 return true;
             else
                 return false;

@@ -325,7 +325,6 @@ namespace old_USB_link
                 if (!FoundSensor)
                 {
                     // add to buffer
-                    TempID = new long[2, ID.GetLength(1)];
                     TempID = ID;
                     // Grow by one column, copying the existing IDs and counts across.
                     ID = new long[2, ID.GetLength(1) + 1];
