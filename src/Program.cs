@@ -177,7 +177,7 @@ namespace USB_link
             // throws.
             try
             {
-                Program.StandardExceptionMessageLog((Exception)e.ExceptionObject, Language_Pkg[1]);
+                Program.StandardExceptionMessageLog(exceptEvent, Language_Pkg[1]);
                 msgBoxTxt = Language_Pkg[2]+"\n\n" + exceptEvent.Message+ "\n\n" + exceptEvent.StackTrace;
             }
             finally

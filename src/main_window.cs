@@ -376,7 +376,7 @@ namespace USB_link
             if (curve != null)
             {
                 double x = curve.Count * 5.0;
-                double y = Math.Sin((double)(curve.Count * Math.PI) / 15.0) * 16.0 * 13.5;
+                double y = Math.Sin(curve.Count * Math.PI / 15.0) * 16.0 * 13.5;
                 curve.Add(x, y);
 
                 Graph.AxisChange();
@@ -661,7 +661,7 @@ namespace USB_link
             if (!(e.Cancelled || !(usb_link_mgr.com_open)) && (usb_link_mgr.current_frame_nr < usb_link_mgr.max_frames))
             {
                 log_rx_bar.Maximum = usb_link_mgr.max_frames;
-                log_rx_bar.Value = (int)usb_link_mgr.current_frame_nr;
+                log_rx_bar.Value = usb_link_mgr.current_frame_nr;
                 try
                 {
                     tjek_for_update.RunWorkerAsync(e.Result);
@@ -1796,13 +1796,13 @@ namespace USB_link
                 int NumGraphPoints = curve.Points.Count;
                 for (int iPt = 0; iPt < NumGraphPoints; iPt++)
                 {
-                    if (minVal > ((PointPairBase)curve.Points[iPt]).X)
+                    if (minVal > curve.Points[iPt].X)
                     {
-                        minVal = (((PointPairBase)curve.Points[iPt]).X);
+                        minVal = curve.Points[iPt].X;
                     }
-                    if (maxVal < ((PointPairBase)curve.Points[iPt]).X)
+                    if (maxVal < curve.Points[iPt].X)
                     {
-                        maxVal = (((PointPairBase)curve.Points[iPt]).X);
+                        maxVal = curve.Points[iPt].X;
                     }
                 }
             }

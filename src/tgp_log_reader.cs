@@ -76,7 +76,7 @@ namespace USB_link
 
                 flash_memmory = new byte[allocate_buffer_len];
 
-                for (long i = 0; i < (long)rx_memmory.all_frames.Length; i++)
+                for (long i = 0; i < rx_memmory.all_frames.Length; i++)
                 {
 
                     // A missing frame leaves its 56 bytes zero in the image rather than shifting
@@ -99,7 +99,7 @@ namespace USB_link
                                 0,
                                 flash_memmory,
                                 i * 56,
-                                (Int64)(rx_memmory.all_frames[rx_memmory.all_frames.Length - 1].head.size-8));
+                                rx_memmory.all_frames[rx_memmory.all_frames.Length - 1].head.size-8);
                         }
                     }
                 }
@@ -222,13 +222,13 @@ namespace USB_link
 
             // Samples for a log id already in the table are appended to its existing list, so
             // repeated downloads accumulate.
-            if (this.Log.ContainsKey((Byte)current.this_log_id))
+            if (this.Log.ContainsKey(current.this_log_id))
             {
-                LogList = (List<log_c>)this.Log[(Byte)current.this_log_id];
-                this.Log.Remove((Byte)current.this_log_id);
+                LogList = (List<log_c>)this.Log[current.this_log_id];
+                this.Log.Remove(current.this_log_id);
             }
 
-            for (long i = 0; i < (long)current.this_log_count && addr + 4 <= flash_memmory.Length; i++)
+            for (long i = 0; i < current.this_log_count && addr + 4 <= flash_memmory.Length; i++)
             {
                 log_c new_log_entry = new log_c();
                 // Each sample begins with a 16-bit status and a 16-bit seconds offset from the
@@ -236,7 +236,7 @@ namespace USB_link
                 new_log_entry.status.set_status(flash_memmory[addr] + (flash_memmory[addr + 1] << 8));
                 addr += 2;
 
-                uint sampled_epoc = (uint)(flash_memmory[addr] + (((uint)flash_memmory[addr + 1]) << 8));
+                uint sampled_epoc = flash_memmory[addr] + (((uint)flash_memmory[addr + 1]) << 8);
 
                 addr += 2;
 
@@ -250,7 +250,7 @@ namespace USB_link
                     byte mask = (byte)(1 << m);
                     if ((current.enabled_values & mask) == mask)
                     {
-                        new_log_entry.logged_val[m] = (float)BitConverter.ToSingle(flash_memmory, (int)addr);
+                        new_log_entry.logged_val[m] = BitConverter.ToSingle(flash_memmory, (int)addr);
                         addr += 4;
                     }
                 }
@@ -258,11 +258,11 @@ namespace USB_link
                
             }
 
-            if (this.Log.ContainsKey((Byte)current.this_log_id))
+            if (this.Log.ContainsKey(current.this_log_id))
             {
-                ((List<log_c>)this.Log[(Byte)current.this_log_id]).AddRange(LogList);
+                ((List<log_c>)this.Log[current.this_log_id]).AddRange(LogList);
             }
-            else this.Log.Add((Byte)current.this_log_id, LogList);
+            else this.Log.Add(current.this_log_id, LogList);
 
             return addr;
         }
@@ -328,25 +328,25 @@ namespace USB_link
                                 (((uint)flash_memmory[addr + 1]) << 8);
             addr += 2;
 
-            current.this_log_id = (byte)(flash_memmory[addr++]);
-            current.setting = (byte)(flash_memmory[addr++]);
+            current.this_log_id = flash_memmory[addr++];
+            current.setting = flash_memmory[addr++];
 
            
             List<log_c> LogList = new List<log_c>();
             
-            if (this.Log.ContainsKey((Byte)current.this_log_id))
+            if (this.Log.ContainsKey(current.this_log_id))
             {
-                LogList = (List<log_c>)this.Log[(Byte)current.this_log_id];
-                this.Log.Remove((Byte)current.this_log_id);
+                LogList = (List<log_c>)this.Log[current.this_log_id];
+                this.Log.Remove(current.this_log_id);
             }
 
-            for (long i = 0; i < (long)current.this_log_count && addr + 4 <= flash_memmory.Length; i++)
+            for (long i = 0; i < current.this_log_count && addr + 4 <= flash_memmory.Length; i++)
             {
                 log_c new_log_entry = new log_c();
                 new_log_entry.status.set_status(flash_memmory[addr] + (flash_memmory[addr + 1] << 8));
                 addr += 2;
 
-                uint sampled_epoc = (uint)(flash_memmory[addr] + (((uint)flash_memmory[addr + 1]) << 8));
+                uint sampled_epoc = flash_memmory[addr] + (((uint)flash_memmory[addr + 1]) << 8);
 
                 addr += 2;
 
@@ -367,7 +367,7 @@ namespace USB_link
                         }
                         try
                         {
-                            new_log_entry.logged_val[m] = (float)BitConverter.ToSingle(flash_memmory, (int)addr);
+                            new_log_entry.logged_val[m] = BitConverter.ToSingle(flash_memmory, (int)addr);
                         }
                         catch (Exception e)
                         {
@@ -380,11 +380,11 @@ namespace USB_link
                
             }
 
-            if (this.Log.ContainsKey((Byte)current.this_log_id))
+            if (this.Log.ContainsKey(current.this_log_id))
             {
-                ((List<log_c>)this.Log[(Byte)current.this_log_id]).AddRange(LogList);
+                ((List<log_c>)this.Log[current.this_log_id]).AddRange(LogList);
             }
-            else this.Log.Add((Byte)current.this_log_id, LogList);
+            else this.Log.Add(current.this_log_id, LogList);
 
             return addr;
         }

@@ -639,7 +639,7 @@ namespace USB_link
 					float temp;
 					// Bytes 8 and 9 hold the firmware number in hundredths, big-endian; 0x01F5 =
 					// 501 gives 5.01, then 4.96 after the 0.05 offset.
-					temp = (uint)((datapack.data[8] << 8) + datapack.data[9]);
+					temp = (datapack.data[8] << 8) + datapack.data[9];
 					temp /= 100.0f;
 					temp -= 0.05f;
 					// Byte 10 is a one-based index into handy_types; values outside 1..3 throw and

@@ -204,21 +204,21 @@ namespace old_USB_link
                             memmoryPtr += 4;
                             break;
                         case 4:    // % sat save 0-100, %
-                            TempInt = (int)memmory[memmoryPtr + 1] << 8;
+                            TempInt = memmory[memmoryPtr + 1] << 8;
                             TempInt += memmory[memmoryPtr];
                             // Tenths: a raw 1000 gives 100.0 %.
                             tempPolarisLog[PolarisDataPtr].PrcSat = (float)TempInt / 10;
                             memmoryPtr += 2;
                             break;
                         case 6:        // mg/l
-                            TempInt = (int)memmory[memmoryPtr + 1] << 8;
+                            TempInt = memmory[memmoryPtr + 1] << 8;
                             TempInt += memmory[memmoryPtr];
                             // Hundredths: a raw 845 gives 8.45 mg/L.
                             tempPolarisLog[PolarisDataPtr].MgL = (float)TempInt / 100;
                             memmoryPtr += 2;
                             break;
                         case 8:       // temp
-                            TempInt = (int)memmory[memmoryPtr + 1] << 8;
+                            TempInt = memmory[memmoryPtr + 1] << 8;
                             TempInt += memmory[memmoryPtr];
                             // Hundredths: a raw 2150 gives 21.50 degrees.
                             tempPolarisLog[PolarisDataPtr].Temp = (float)TempInt / 100;
