@@ -45,10 +45,10 @@ namespace old_USB_link
 
         SerialPort Polaris_ComPort = null;
         /// <summary>
-        /// -1 is SerialPort.InfiniteTimeout. Until EnableTimeOut(int) stores a value, the
-        /// parameterless EnableTimeOut leaves reads blocking.
+        /// Until EnableTimeOut(int) stores a value, the parameterless EnableTimeOut leaves reads
+        /// blocking.
         /// </summary>
-        int TimeOutMemmory = -1;
+        int TimeOutMemmory = SerialPort.InfiniteTimeout;
 
         // for the receive buffer
         int ReceiveSize = 0;
@@ -203,7 +203,7 @@ namespace old_USB_link
 
         public void DisableTimeOut()
         {
-            Polaris_ComPort.ReadTimeout = -1;
+            Polaris_ComPort.ReadTimeout = SerialPort.InfiniteTimeout;
         }
 
         private void SetupSerialPort(string ComPort)
