@@ -71,10 +71,10 @@ namespace USB_link
         {
             this.Debug_enable = Debug_enable;
 
-            main_windowTemprory(Debug_enable);
+            setup_main_window(Debug_enable);
         }
 
-        public void main_windowTemprory(bool Debug_enable)
+        public void setup_main_window(bool Debug_enable)
         {
             SprogPakkeObj = new USB_link.SprogPakke.SprogPakke();
             create_international_messages();
@@ -1022,7 +1022,7 @@ namespace USB_link
             if (trans_dia != null && trans_dia.ErrorMsg == "")
             {
                 // Set before the dialog opens. This makes the next version-check completion skip
-                // its "check connection" message once, and then it is reset at 545.
+                // its "check connection" message once, and then it is reset there.
                 logTranferWrongSms = true;
 
                 trans_dia.ShowDialog();
@@ -1045,7 +1045,7 @@ namespace USB_link
                         try
                         {
                             // When the ID is already logged, its list is taken out so new readings
-                            // merge into it. It is added back under the same key at 1030.
+                            // merge into it. It is added back under the same key below.
                             if (Log.ContainsKey((byte)Flash_Reader.ID[0, i]))
                             {
                                 already_in_log = true;
@@ -1061,21 +1061,21 @@ namespace USB_link
                         for (int j = 0; j < Flash_Reader.PolarisData[i].Length; j++)
                         {
 
-                            log_c test = new log_c();
+                            log_c reading = new log_c();
 
-                            test.LogTime = Flash_Reader.PolarisData[i][j].Time;
+                            reading.LogTime = Flash_Reader.PolarisData[i][j].Time;
 
-                            test.logged_val[0] = Flash_Reader.PolarisData[i][j].PrcSat;
-                            test.logged_val[1] = Flash_Reader.PolarisData[i][j].Temp;
-                            test.logged_val[2] = Flash_Reader.PolarisData[i][j].MgL;
+                            reading.logged_val[0] = Flash_Reader.PolarisData[i][j].PrcSat;
+                            reading.logged_val[1] = Flash_Reader.PolarisData[i][j].Temp;
+                            reading.logged_val[2] = Flash_Reader.PolarisData[i][j].MgL;
 
                             // Every status flag is set when its bit is clear, not when it is set.
                             // For example, Status 0x10 gives breaked = false, and Status 0x00
                             // gives all four flags true.
-                            test.status.breaked = (((Flash_Reader.PolarisData[i][j].Status & 0x10) != 0x10) ? true : false);
-                            test.status.errors = (((Flash_Reader.PolarisData[i][j].Status & 0x01) != 0x01) ? true : false);
-                            test.status.warnings = (((Flash_Reader.PolarisData[i][j].Status & 0x02) != 0x02) ? true : false);
-                            test.status.is_interval_log = (((Flash_Reader.PolarisData[i][j].Status & 0x08) != 0x08) ? true : false);
+                            reading.status.breaked = (((Flash_Reader.PolarisData[i][j].Status & 0x10) != 0x10) ? true : false);
+                            reading.status.errors = (((Flash_Reader.PolarisData[i][j].Status & 0x01) != 0x01) ? true : false);
+                            reading.status.warnings = (((Flash_Reader.PolarisData[i][j].Status & 0x02) != 0x02) ? true : false);
+                            reading.status.is_interval_log = (((Flash_Reader.PolarisData[i][j].Status & 0x08) != 0x08) ? true : false);
 
                             bool addToLog = true;
                             if (already_in_log)
@@ -1087,8 +1087,8 @@ namespace USB_link
                                     // (date ignored) and all of its values match an existing entry
                                     // for the same ID. Setting k to Count ends the search at the
                                     // first match.
-                                    if ((test.LogTime.TimeOfDay.TotalSeconds == log[k].LogTime.TimeOfDay.TotalSeconds) &&
-                                        (Enumerable.SequenceEqual(log[k].logged_val, test.logged_val)))
+                                    if ((reading.LogTime.TimeOfDay.TotalSeconds == log[k].LogTime.TimeOfDay.TotalSeconds) &&
+                                        (Enumerable.SequenceEqual(log[k].logged_val, reading.logged_val)))
                                     {
                                         addToLog = false;
                                         k = log.Count;
@@ -1098,7 +1098,7 @@ namespace USB_link
 
                             if (addToLog)
                             {
-                                log.Add(test);
+                                log.Add(reading);
                             }
 
                         }
@@ -1396,7 +1396,7 @@ namespace USB_link
             string s = "";
             
 
-            string ma;
+            string column_ID;
             string ID = "";
             int transfer_start = 0;
             int transfer_stop = 0;
@@ -1414,11 +1414,11 @@ namespace USB_link
                     }
                     else
                     {
-                        ma = extract_id_string(TheDataTable.Columns[i].HeaderText);
+                        column_ID = extract_id_string(TheDataTable.Columns[i].HeaderText);
 
                         // Consecutive visible columns with the same ID form one group. Each group
                         // is written as its own block by GetLogDataAsTextToExportColGroup.
-                        if (ma == ID)
+                        if (column_ID == ID)
                         {             
                             transfer_stop = i; 
                         }
@@ -1427,7 +1427,7 @@ namespace USB_link
                             //transfer Table data to string porporties
                             s += GetLogDataAsTextToExportColGroup(transfer_start, transfer_stop);
                             //change to next 
-                            ID = ma;
+                            ID = column_ID;
                             transfer_start = i;
                             transfer_stop = i;                            
                         }
@@ -1595,9 +1595,9 @@ namespace USB_link
                         Line = Lines[current_line];
 
                         allstrings = Line.Split('\t');
-                        log_c test = new log_c();
-                        test.LogTime = new DateTime();
-                        if (DateTime.TryParse(allstrings[0], out test.LogTime))
+                        log_c reading = new log_c();
+                        reading.LogTime = new DateTime();
+                        if (DateTime.TryParse(allstrings[0], out reading.LogTime))
                         {
                             //do nothing
                         }
@@ -1609,16 +1609,16 @@ namespace USB_link
                             if (allstrings[i].Equals(""))
                             {
                                 i++;
-                                test.status.set_status(Int32.Parse(allstrings[i]));
+                                reading.status.set_status(Int32.Parse(allstrings[i]));
                             }
                             else
                             {
                                 // Field 1 goes into logged_val[0], because field 0 holds the
                                 // timestamp.
-                                test.logged_val[i - 1] = (float)decimal.Parse(allstrings[i]);
+                                reading.logged_val[i - 1] = (float)decimal.Parse(allstrings[i]);
                             }
                         }
-                        log.Add(test);
+                        log.Add(reading);
                         current_line++;
                     } while ( (current_line < Lines.Length) && !( Lines[current_line].Contains("Log ID: ") ||  Lines[current_line].Equals("")) );
 
@@ -2001,30 +2001,30 @@ namespace USB_link
             {
                 if (split_[1].Equals("TGP"))
                 {
-                    tgp_log_reader sd = new tgp_log_reader();
-                    for (int i = 0; i < sd.units_in_log.Length; i++)
+                    tgp_log_reader reader = new tgp_log_reader();
+                    for (int i = 0; i < reader.units_in_log.Length; i++)
                     {
-                        if (ValuesInLog.Items.IndexOf(sd.units_in_log[i]) < 0)
-                            ValuesInLog.Items.Add(sd.units_in_log[i]);
+                        if (ValuesInLog.Items.IndexOf(reader.units_in_log[i]) < 0)
+                            ValuesInLog.Items.Add(reader.units_in_log[i]);
                     }
                 }
                 else
                 {
-                    old_USB_link.Polaris_Flash_Reader sd = new old_USB_link.Polaris_Flash_Reader();
-                    for (int i = 0; i < sd.units_in_log.Length; i++)
+                    old_USB_link.Polaris_Flash_Reader reader = new old_USB_link.Polaris_Flash_Reader();
+                    for (int i = 0; i < reader.units_in_log.Length; i++)
                     {
-                        if (ValuesInLog.Items.IndexOf(sd.units_in_log[i]) < 0)
-                            ValuesInLog.Items.Add(sd.units_in_log[i]);
+                        if (ValuesInLog.Items.IndexOf(reader.units_in_log[i]) < 0)
+                            ValuesInLog.Items.Add(reader.units_in_log[i]);
                     }
                 }
             }
             else
             {
-                old_USB_link.Polaris_Flash_Reader sd = new old_USB_link.Polaris_Flash_Reader();
-                for (int i = 0; i < sd.units_in_log.Length; i++)
+                old_USB_link.Polaris_Flash_Reader reader = new old_USB_link.Polaris_Flash_Reader();
+                for (int i = 0; i < reader.units_in_log.Length; i++)
                 {
-                    if (ValuesInLog.Items.IndexOf(sd.units_in_log[i]) < 0)
-                        ValuesInLog.Items.Add(sd.units_in_log[i]);
+                    if (ValuesInLog.Items.IndexOf(reader.units_in_log[i]) < 0)
+                        ValuesInLog.Items.Add(reader.units_in_log[i]);
                 }
             }
 

@@ -91,11 +91,11 @@ namespace USB_link
         /// <param name="columnname"></param>
         public void HideName(string columnname)
         {
-            int back = find_col(columnname);
+            int col = find_col(columnname);
 
-            if (back >= 0)
+            if (col >= 0)
             {
-                Table.Columns[back].Visible = false;
+                Table.Columns[col].Visible = false;
             }
         }
 

@@ -168,13 +168,13 @@ namespace USB_link
 
             addr += 4;
 
-            long temp = flash_memmory[addr] +
+            long prev_ptr = flash_memmory[addr] +
                            ((long)flash_memmory[addr + 1] << 8) +
                            ((long)flash_memmory[addr + 2] << 16) +
                            ((long)flash_memmory[addr + 3] << 24);
             addr += 4;
 
-            long temp2 = flash_memmory[addr] +
+            long next_ptr = flash_memmory[addr] +
                            ((long)flash_memmory[addr + 1] << 8) +
                            ((long)flash_memmory[addr + 2] << 16) +
                            ((long)flash_memmory[addr + 3] << 24);
@@ -182,25 +182,25 @@ namespace USB_link
 
             addr += 4;
 
-            current.time.prev_log_header_ptr = temp;
-            current.time.next_log_header_ptr = temp2;
+            current.time.prev_log_header_ptr = prev_ptr;
+            current.time.next_log_header_ptr = next_ptr;
 
-            temp = flash_memmory[addr] +
+            prev_ptr = flash_memmory[addr] +
                     ((long)flash_memmory[addr + 1] << 8) +
                     ((long)flash_memmory[addr + 2] << 16) +
                     ((long)flash_memmory[addr + 3] << 24);
 
             addr += 4;
 
-            temp2 = flash_memmory[addr] +
+            next_ptr = flash_memmory[addr] +
                     ((long)flash_memmory[addr + 1] << 8) +
                     ((long)flash_memmory[addr + 2] << 16) +
                     ((long)flash_memmory[addr + 3] << 24);
 
             addr += 4;
 
-            current.id.prev_log_header_ptr = temp;
-            current.id.next_log_header_ptr = temp2;
+            current.id.prev_log_header_ptr = prev_ptr;
+            current.id.next_log_header_ptr = next_ptr;
 
             current.this_log_count = flash_memmory[addr] +
                                       (((uint)flash_memmory[addr + 1]) << 8);
@@ -286,13 +286,13 @@ namespace USB_link
 
             addr += 4;
 
-            long temp = flash_memmory[addr] +
+            long prev_ptr = flash_memmory[addr] +
                            ((long)flash_memmory[addr + 1] << 8) +
                            ((long)flash_memmory[addr + 2] << 16) +
                            ((long)flash_memmory[addr + 3] << 24);
             addr += 4;
 
-            long temp2 = flash_memmory[addr] +
+            long next_ptr = flash_memmory[addr] +
                            ((long)flash_memmory[addr + 1] << 8) +
                            ((long)flash_memmory[addr + 2] << 16) +
                            ((long)flash_memmory[addr + 3] << 24);
@@ -300,25 +300,25 @@ namespace USB_link
 
             addr += 4;
 
-            current.time.prev_log_header_ptr = temp;
-            current.time.next_log_header_ptr = temp2;
+            current.time.prev_log_header_ptr = prev_ptr;
+            current.time.next_log_header_ptr = next_ptr;
 
-            temp = flash_memmory[addr] +
+            prev_ptr = flash_memmory[addr] +
                     ((long)flash_memmory[addr + 1] << 8) +
                     ((long)flash_memmory[addr + 2] << 16) +
                     ((long)flash_memmory[addr + 3] << 24);
 
             addr += 4;
 
-            temp2 = flash_memmory[addr] +
+            next_ptr = flash_memmory[addr] +
                     ((long)flash_memmory[addr + 1] << 8) +
                     ((long)flash_memmory[addr + 2] << 16) +
                     ((long)flash_memmory[addr + 3] << 24);
 
             addr += 4;
 
-            current.id.prev_log_header_ptr = temp;
-            current.id.next_log_header_ptr = temp2;
+            current.id.prev_log_header_ptr = prev_ptr;
+            current.id.next_log_header_ptr = next_ptr;
 
             current.this_log_count = flash_memmory[addr] +
                                       (((uint)flash_memmory[addr + 1]) << 8);

@@ -636,15 +636,15 @@ namespace USB_link
 				if (CheckCRC((datapack.data[0] << 8) + datapack.data[1], 2, 
 						 datapack.data[2] + (datapack.data[3] << 8) - 2, datapack.data))
 				{
-					float temp;
+					float version_number;
 					// Bytes 8 and 9 hold the firmware number in hundredths, big-endian; 0x01F5 =
 					// 501 gives 5.01, then 4.96 after the 0.05 offset.
-					temp = (datapack.data[8] << 8) + datapack.data[9];
-					temp /= 100.0f;
-					temp -= 0.05f;
+					version_number = (datapack.data[8] << 8) + datapack.data[9];
+					version_number /= 100.0f;
+					version_number -= 0.05f;
 					// Byte 10 is a one-based index into handy_types; values outside 1..3 throw and
 					// are caught below.
-					version = handy_types[datapack.data[10]-1] + " V." + temp.ToString("F");
+					version = handy_types[datapack.data[10]-1] + " V." + version_number.ToString("F");
 					reader.RunWorkerCompleted-=new RunWorkerCompletedEventHandler(set_version_string);
 					datapack.port.Close();
 				}
