@@ -1022,7 +1022,7 @@ namespace USB_link
             if (trans_dia != null && trans_dia.ErrorMsg == "")
             {
                 // Set before the dialog opens. This makes the next version-check completion skip
-                // its "check connection" message once, and then it is reset there.
+                // its "check connection" message once, and that completion resets it.
                 logTranferWrongSms = true;
 
                 trans_dia.ShowDialog();
