@@ -264,13 +264,14 @@ namespace old_USB_link
             }
             catch (Exception ex)
             {
+                // A failed read on an open port stores no byte and ends the run uncancelled,
+                // so the next run reads again.
                 Debug.WriteLine("CloseComPort(): " + ex.Message.ToString() + "\n");
-                if (Polaris_Reader != null)
-                    Polaris_Reader.CancelAsync();
+                return;
             }
 
-            // in case the reserver has detected that the com port has been set to null, or a
-            // read failed: the run ends cancelled, so it is not restarted
+            // in case the reserver has detected that the com port has been set to null, or the
+            // port is closed: the run ends cancelled, so it is not restarted
             if ((Polaris_ComPort == null) || (Polaris_Reader.CancellationPending))
             {
                 if (Polaris_Reader != null)
