@@ -2237,38 +2237,14 @@ namespace USB_link
 
         private void TableCheckedList_Update_view()
         {
-            CheckedListBox TableCheckedListBox = this.TableCheckedListBox;
-            // Only the item the user selected is re-drawn on the graph. Every column is then shown
-            // or hidden to match its check box, by position.
-            int index = TableCheckedListBox.SelectedIndex;
-
-            if (index < 0)
-                return;
-
-            if (TableCheckedListBox.GetItemChecked(index))
-                enable_line((string)TableCheckedListBox.SelectedItem);
-            else
-                disable_line((string)TableCheckedListBox.SelectedItem);
-
-            foreach (CurveItem item in Graph.GraphPane.CurveList)
-            {
-            }
-
-            for (int i = 0; i < TableCheckedListBox.Items.Count; i++)
-            {
-                //update data table
-                if (TableCheckedListBox.GetItemCheckState(i) == CheckState.Checked)
-                {
-                    tempTable.ShowIndex(i);
-                }
-                else  tempTable.HideIndex(i); 
-            }
-
+            TableCheckedList_Update_viewWithChangeIndex(this.TableCheckedListBox.SelectedIndex);
         }
 
         private void TableCheckedList_Update_viewWithChangeIndex(int selectedIndex)
         {
             CheckedListBox TableCheckedListBox = this.TableCheckedListBox;
+            // Only the given item is re-drawn on the graph. Every column is then shown or hidden
+            // to match its check box, by position.
             int index = selectedIndex;
 
             if (index < 0)
@@ -2278,10 +2254,6 @@ namespace USB_link
                 enable_line((string)TableCheckedListBox.Items[index]);
             else
                 disable_line((string)TableCheckedListBox.Items[index]);
-
-            foreach (CurveItem item in Graph.GraphPane.CurveList)
-            {                
-            }
 
             for (int i = 0; i < TableCheckedListBox.Items.Count; i++)
             {
